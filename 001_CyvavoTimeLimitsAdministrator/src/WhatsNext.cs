@@ -1,0 +1,27 @@
+using System;
+using System.Windows.Forms;
+using Cyvavo.TimeLimits.Navigator;
+
+namespace Cyvavo.TimeLimits.Administrator
+{
+    public partial class WhatsNext : PageTemplate
+    {
+        public WhatsNext()
+        {
+            InitializeComponent();
+        }
+
+        void DoneButton_Click(object sender, EventArgs e)
+        {
+            // Continue returns to the previous page.
+            Frame.GoBack();
+        }
+
+        private void Explanation_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
+        {
+            // The link area covers only part of the explanation text, so any click on it opens the
+            // tour page.
+            Frame.Go(new TourChildExperience());
+        }
+    }
+}

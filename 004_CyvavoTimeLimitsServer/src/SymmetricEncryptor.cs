@@ -1,0 +1,116 @@
+using System;
+using System.Security.Cryptography;
+using System.IO;
+using System.Collections.Generic;
+
+namespace Cyvavo.TimeLimits.Server
+{
+
+    public static class SymmetricEncryptor
+    {
+
+        private static RijndaelManaged rinj;
+        private static SHA256Managed hasher;
+        private static object sync;
+
+        static SymmetricEncryptor()
+        {
+            sync = new object();
+
+            hasher = new SHA256Managed();
+
+            rinj = new RijndaelManaged();
+            rinj.KeySize = 256;
+            rinj.BlockSize = 128;
+            rinj.FeedbackSize = 128;
+            rinj.Mode = CipherMode.CBC;
+            rinj.Padding = PaddingMode.PKCS7;
+
+            rinj.Key = Convert.FromBase64String("BASE64_ENCRYPTION_KEY_PLACEHOLDER");
+            rinj.IV = Convert.FromBase64String("BASE64_ENCRYPTION_IV_PLACEHOLDER");
+        }
+
+        public static string EncryptAndSign(byte[] input) {
+            lock (sync) {
+                if (input == null) {
+                    throw new ArgumentNullException();
+                }
+
+                if (input.Length == 0) {
+                    throw new ArgumentOutOfRangeException();
+                }
+
+                // Start by writing the hash to a MemoryStream
+                using (MemoryStream msOut = new MemoryStream()) {
+
+                    //Then create a Rijndael encrypting memory stream and write the data there
+                    using (ICryptoTransform t = rinj.CreateEncryptor()) {
+                        using (CryptoStream encryptStream = new CryptoStream(msOut, t, CryptoStreamMode.Write)) {
+                            byte[] hash = hasher.ComputeHash(input);
+                            encryptStream.Write(hash, 0, hash.Length);
+                            encryptStream.Write(input, 0, input.Length);
+                            encryptStream.Flush();
+                            encryptStream.Close();
+
+                            // then use the ToArray to get the data from the stream.
+                            byte[] dataEncrypted = msOut.ToArray();
+                            return Convert.ToBase64String(dataEncrypted);
+                        }
+                    }
+                }
+            }
+        }
+
+        public static byte[] DecryptAndVerify(string base64Text) {
+            lock (sync) {
+                if (base64Text == null) {
+                    throw new ArgumentNullException();
+                }
+
+                if (base64Text.Length == 0) {
+                    throw new ArgumentOutOfRangeException();
+                }
+
+                byte[] base64Bytes = Convert.FromBase64String(base64Text);
+
+                // The stream that will contain the data decrypted
+                byte[] sanitizedBytes = null;
+                using (MemoryStream msEncrypted = new MemoryStream(base64Bytes, false)) {
+                    msEncrypted.Position = 0;
+
+                    // The stream assumes the role of the inbound source.
+                    using (ICryptoTransform t = rinj.CreateDecryptor()) {
+                        using (CryptoStream msDecrypted = new CryptoStream(msEncrypted, t, CryptoStreamMode.Read)) {
+                            // We're going to use a list because we don't know how many unknown chars we'll get
+                            List<byte> bytes = new List<byte>();
+                            int valueRead;
+                            do {
+                                valueRead = msDecrypted.ReadByte();
+                                if (valueRead != -1) {
+                                    bytes.Add((byte)valueRead);
+                                }
+                            } while (valueRead != -1);
+                            msDecrypted.Close();
+                            sanitizedBytes = bytes.ToArray();
+                        }
+                    }
+                }
+
+                // Now we check and verify the hash
+                int hashSizeInBytes = hasher.HashSize / 8;
+
+                byte[] expectedHash = hasher.ComputeHash(sanitizedBytes, hashSizeInBytes, sanitizedBytes.Length - hashSizeInBytes);
+                for (int i = 0; i < hashSizeInBytes; i++) {
+                    if (expectedHash[i] != sanitizedBytes[i]) {
+                        throw new CryptographicException("The hash value was incorrect.");
+                    }
+                }
+
+                // Finally we return the actual XML without the hash
+                using (MemoryStream memStream = new MemoryStream(sanitizedBytes, hashSizeInBytes, sanitizedBytes.Length - hashSizeInBytes, false)) {
+                    return memStream.ToArray();
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Web.Services;
+using System.Web.Services.Protocols;
+using System.Xml.Serialization;
+namespace Cyvavo.TimeLimits.Server.TimesUpKidzWebService {
+    /// <remarks/>
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
+    public delegate void SubmitErrorReportCompletedEventHandler(object sender, SubmitErrorReportCompletedEventArgs e);
+}
