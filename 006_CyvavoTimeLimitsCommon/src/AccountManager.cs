@@ -70,7 +70,7 @@ namespace Cyvavo.TimeLimits.Common
 					try
 					{
 						var account = new NTAccount (entry.usri2_name);
-						var securityIdentifier = (SecurityIdentifier) account.Translate (typeof (SecurityIdentifier));
+						var securityIdentifier = NetworkApi.LookupSecurityId (account.Value);
 
 						var shortName = entry.usri2_name;
 						var fullName = entry.usri2_full_name;

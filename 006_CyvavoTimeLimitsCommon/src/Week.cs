@@ -65,6 +65,23 @@ namespace Cyvavo.TimeLimits.Common
 		}
 
 		/// <summary>
+		/// True when Monday to Friday hold equal items and Saturday equals Sunday, so one weekday
+		/// and one weekend value describe the whole week.
+		/// </summary>
+		public bool IsWeekdayWeekend()
+		{
+			for (DayOfWeek i = DayOfWeek.Tuesday; i <= DayOfWeek.Friday; i++)
+				if (!ItemEquals(this[DayOfWeek.Monday], this[i]))
+					return false;
+			return ItemEquals(this[DayOfWeek.Saturday], this[DayOfWeek.Sunday]);
+		}
+
+		protected virtual bool ItemEquals(T a, T b)
+		{
+			return EqualityComparer<T>.Default.Equals(a, b);
+		}
+
+		/// <summary>
 		/// Yields days Sunday to Saturday, whatever the configured first day of the week is.
 		/// </summary>
 		public IEnumerator<KeyValuePair<DayOfWeek, T>> GetEnumerator()
