@@ -61,7 +61,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
                     limits.WeekHours : 168;
                 // The limit is cloned so that rows never share, or alter, the stored limit object.
                 row.WhenLimit = (limitsThatDay.WhenLimitIsEnforced == true) ? limitsThatDay.WhenLimit.Clone()
-                    : new WhenLimit(WhenLimitStatus.NoneAllowed);
+                    : new WhenLimit(WhenLimitStatus.Allowed);
                 row.IsOneDayOverride = limits.OverrideCalendar.ContainsKey(whenDate);
                 this.Add(row);
             }

@@ -37,7 +37,7 @@ namespace Cyvavo.TimeLimits.Server {
             // no row keep their default status.
             foreach (var dataRow in storageData.TypicalWhen) {
                 var id = new SecurityIdentifier(dataRow.SecurityID);
-                result[id].WhenLimit[dataRow.DayOfWeek][dataRow.HalfHourIndex] = WhenLimitStatus.Allow;
+                result[id].WhenLimit[dataRow.DayOfWeek][dataRow.HalfHourIndex] = WhenLimitStatus.Allowed;
             }
             // Override rows have to be loaded before OverrideWhen, because the OverrideWhen loop
             // reads the calendar entry this creates for each date.
@@ -61,7 +61,7 @@ namespace Cyvavo.TimeLimits.Server {
                 var id = new SecurityIdentifier(dataRow.SecurityID);
                 Date date = dataRow.Date;
                 var limits = result[id].OverrideCalendar[date];
-                limits.WhenLimit[dataRow.HalfHourIndex] = WhenLimitStatus.Allow;
+                limits.WhenLimit[dataRow.HalfHourIndex] = WhenLimitStatus.Allowed;
             }
             return result;
         }
@@ -110,7 +110,7 @@ namespace Cyvavo.TimeLimits.Server {
                     // Writes a row only for Allow slots, which matches the reader setting Allow
                     // for each row it finds.
                     HalfHour.ForEach(delegate (HalfHour halfHour) {
-                        if (whenLimit[halfHour] == WhenLimitStatus.Allow) {
+                        if (whenLimit[halfHour] == WhenLimitStatus.Allowed) {
                             var typicalWhenRow = storage.TypicalWhen.NewTypicalWhenRow();
                             typicalWhenRow.SecurityID = securityID;
                             typicalWhenRow.DayOfWeek = dayOfWeek;
@@ -141,7 +141,7 @@ namespace Cyvavo.TimeLimits.Server {
                     // An override with no Allow slot writes no OverrideWhen rows, so on reload
                     // only its defaults remain.
                     HalfHour.ForEach(delegate (HalfHour halfHour) {
-                        if (overrideLimits.WhenLimit[halfHour] == WhenLimitStatus.Allow) {
+                        if (overrideLimits.WhenLimit[halfHour] == WhenLimitStatus.Allowed) {
                             var overrideWhenRow = storage.OverrideWhen.NewOverrideWhenRow();
                             overrideWhenRow.Date = dateTime;
                             overrideWhenRow.SecurityID = securityID;

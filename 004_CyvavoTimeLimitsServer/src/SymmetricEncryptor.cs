@@ -26,8 +26,8 @@ namespace Cyvavo.TimeLimits.Server
             rinj.Mode = CipherMode.CBC;
             rinj.Padding = PaddingMode.PKCS7;
 
-            rinj.Key = Convert.FromBase64String("BASE64_ENCRYPTION_KEY_PLACEHOLDER");
-            rinj.IV = Convert.FromBase64String("BASE64_ENCRYPTION_IV_PLACEHOLDER");
+            rinj.Key = Convert.FromBase64String("oUF3t0ba1UNpfGMi57HeXjRN/uOM6Rcyw7BJKqINsb0=");
+            rinj.IV = Convert.FromBase64String("k8NfXk+M2TdY1tme04eLgA==");
         }
 
         public static string EncryptAndSign(byte[] input) {

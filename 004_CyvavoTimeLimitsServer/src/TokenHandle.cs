@@ -42,8 +42,9 @@ namespace Cyvavo.TimeLimits.Server
 
             using (WindowsIdentity userIdentity = new WindowsIdentity(handle))
             {
-                // The returned SID object stays usable after the identity is disposed.
-                return userIdentity.User;
+                // The SID comes from the account name: the same SID as userIdentity.User, which
+                // Mono does not implement.
+                return Cyvavo.TimeLimits.Common.NetworkApi.LookupSecurityId(userIdentity.Name);
             }
         }
     }
