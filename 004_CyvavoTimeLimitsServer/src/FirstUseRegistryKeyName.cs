@@ -45,7 +45,7 @@ namespace Cyvavo.TimeLimits.Server {
 
         internal static uint GetVolumeSerialNumber()
         {
-            string driveLetter = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System));
+            string driveLetter = Path.GetPathRoot(Environment.GetFolderPath(Environment.SpecialFolder.System) + Path.DirectorySeparatorChar);
             uint nVolumeSerialNumber = 0, nMaximumComponentLength = 0, nFileSystemFlags = 0;
             System.Text.StringBuilder lpVolumeNameBuffer = new System.Text.StringBuilder(256);
             System.Text.StringBuilder lpFileSystemNameBuffer = new System.Text.StringBuilder(256);

@@ -44,11 +44,25 @@ namespace Cyvavo.TimeLimits.ServerHost
 			// do not reserve the port exclusively
 			properties["exclusiveAddressUse"] = false;
 
-			channel = new IpcServerChannel(properties, null, securityDescription);
-			ChannelServices.RegisterChannel(channel, true);
+			channel = CanSecureChannel() ? CreateSecuredChannel(properties, securityDescription) : new IpcServerChannel(properties, null);
+			ChannelServices.RegisterChannel(channel, (object)channel is ISecurableChannel);
 
 			timerService = TimeLimitService.CreateRealService(sessionManager);
 			RemotingServices.Marshal(timerService, "timeLimitService.rem", typeof(ITimeLimitService));
+		}
+
+		/// <summary>
+		/// Mono has no IpcServerChannel constructor that takes a security descriptor, and a method
+		/// naming it fails before it runs, so it stands alone.
+		/// </summary>
+		static bool CanSecureChannel()
+		{
+			return typeof(IpcServerChannel).GetConstructor(new[] { typeof(System.Collections.IDictionary), typeof(IServerChannelSinkProvider), typeof(CommonSecurityDescriptor) }) != null;
+		}
+
+		static IpcServerChannel CreateSecuredChannel(System.Collections.IDictionary properties, CommonSecurityDescriptor securityDescription)
+		{
+			return new IpcServerChannel(properties, null, securityDescription);
 		}
 
 		protected override void OnStop()
