@@ -40,7 +40,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
 
             now = DateTime.UtcNow;
             weekStartsOn = DayOfWeek.Monday;
-            usageLog = new UsageLog(new SecurityIdSerializable("S-1-5-21-1548529255-1037734738-9916357009-500"));
+            usageLog = new UsageLog(new SecurityIdSerializable("S-1-5-21-1548529255-1037734738-991635700-500"));
             durationFormatter = t => string.Empty;
             dateAxisLabel = d => string.Empty;
             durationAxisLabel = t => string.Empty;

@@ -12,9 +12,10 @@ namespace Cyvavo.TimeLimits.ClientCommon
             {
                 WindowsPrincipal principal = new WindowsPrincipal(identity);
 
+                // The SID comes from the account name (identity.User is not in Mono).
                 // IsInRole checks the current token; under UAC a non-elevated admin session
                 // usually reports false here.
-                return new Account(identity.User, identity.Name, principal.IsInRole(WindowsBuiltInRole.Administrator));
+                return new Account(NetworkApi.LookupSecurityId(identity.Name), identity.Name, principal.IsInRole(WindowsBuiltInRole.Administrator));
             }
         }
     }

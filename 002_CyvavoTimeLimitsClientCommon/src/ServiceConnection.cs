@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting.Channels.Ipc;
+using System.Runtime.Remoting.Messaging;
+using System.Security.Principal;
 using Cyvavo.TimeLimits.Common;
 
 namespace Cyvavo.TimeLimits.ClientCommon
@@ -26,7 +28,13 @@ namespace Cyvavo.TimeLimits.ClientCommon
 
 			clientChannel = new IpcClientChannel(clientProps, /*providerOpts*/ null);
 			// Each instance registers its own channel; Dispose must run or channels accumulate.
-			ChannelServices.RegisterChannel(clientChannel, /*ensureSecurity*/ true);
+			// A channel that cannot be secured (Mono's) carries no caller identity, so the caller's
+			// account name goes in the logical call context, where the service's ClientIdentity
+			// reads it.
+			bool isSecurable = (object)clientChannel is ISecurableChannel;
+			ChannelServices.RegisterChannel(clientChannel, /*ensureSecurity*/ isSecurable);
+			if (!isSecurable)
+				CallContext.LogicalSetData("TimesUpKidz.AccountName", WindowsIdentity.GetCurrent().Name);
 			this.Service = (ITimeLimitService) Activator.GetObject(typeof(ITimeLimitService),
 			                                                    "ipc://zenvelixtimelimits/timeLimitService.rem");
 		}

@@ -13,7 +13,8 @@ namespace Cyvavo.TimeLimits.Server {
             Root = Microsoft.Win32.Registry.LocalMachine;
             SubKey = @"SOFTWARE\Classes\CLSID\" + FirstUseRegistryKeyName.CalculateName();
             FullPath = Root.ToString() + @"\" + SubKey;
-            ValueName = null;
+            // The default value; an empty name means it on Windows too, where Mono cannot take null.
+            ValueName = string.Empty;
         }
 
         public RegistryKey Root {
