@@ -7,7 +7,12 @@ namespace Cyvavo.TimeLimits.Administrator
 {
     public class PersonSelector : UserControl
     {
-        public delegate int DefaultSelectRatingDelegate(Account account);
+        /// <summary>
+        /// How an account stands, in rising order of preference for the default selection.
+        /// </summary>
+        public enum IconKindEnum { IsAdministrator, NotConfigured, HasReadOnlySchedule, HasReadWriteSchedule }
+
+        public delegate IconKindEnum DefaultSelectRatingDelegate(Account account);
 
         public PersonSelector()
         {

@@ -55,8 +55,9 @@ namespace Cyvavo.TimeLimits.Administrator
             using (EventLog log = new EventLog(
                 "Application", Environment.MachineName))
             {
-                // Group 1 is the run of non-whitespace after the comma and is stored as Who.
-                Regex regex = new Regex(@"\[tukevent:limitchange,(\S+)\]");
+                // Group 1 is everything after the comma up to the closing bracket, spaces
+                // included, and is stored as Who.
+                Regex regex = new Regex(@"\[tukevent:limitchange,([^\]]+)\]");
                 EventLogEntryCollection entries = log.Entries;
 
                 if (entries.Count > 0)
