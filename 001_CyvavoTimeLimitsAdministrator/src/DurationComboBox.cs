@@ -34,7 +34,10 @@ namespace Cyvavo.TimeLimits.Administrator
 		private readonly DataTable displayData;
 		private readonly DataView displayView;
 		private readonly DataView temporaryView;
-		private Usage usage;
+		/// <summary>
+		/// The value to select; a list that is not bound yet (no BindingContext) takes it once it is.
+		/// </summary>
+		private int selectedMinutes;
 
 		public DurationComboBox()
 		{
@@ -65,7 +68,6 @@ namespace Cyvavo.TimeLimits.Administrator
 
 		public void SetUsage(Usage usage)
 		{
-			this.usage = usage;
 			TimeSpanFormatter formatter = new TimeSpanFormatter();
 			Converter = t =>
 				(usage == Usage.DailyLimit && t >= TimeSpan.FromDays(1)) ? ClientCommon.Properties.Resources.CalendarDurationUnlimited
@@ -96,7 +98,7 @@ namespace Cyvavo.TimeLimits.Administrator
 		{
 			get
 			{
-				return this.SelectedValue == null ? 0 : (int)this.SelectedValue;
+				return this.SelectedValue == null ? selectedMinutes : (int)this.SelectedValue;
 			}
 			set
 			{
@@ -106,8 +108,23 @@ namespace Cyvavo.TimeLimits.Administrator
 						temporaryView[0].Delete();
 					AddMinutes(value, true);
 				}
+				selectedMinutes = value;
 				this.SelectedValue = value;
 			}
+		}
+
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			int minutes = selectedMinutes;
+			base.OnBindingContextChanged(e);
+			this.SelectedValue = selectedMinutes = minutes;
+		}
+
+		protected override void OnSelectedValueChanged(EventArgs e)
+		{
+			if (this.SelectedValue != null)
+				selectedMinutes = (int)this.SelectedValue;
+			base.OnSelectedValueChanged(e);
 		}
 
 		private void AddMinutes(int minutes, bool isTemporary)

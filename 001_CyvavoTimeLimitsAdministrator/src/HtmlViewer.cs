@@ -16,6 +16,7 @@ namespace Cyvavo.TimeLimits.Administrator
         public HtmlViewer(string html)
         {
             InternalLinks = new Dictionary<string, Action<Frame>>(StringComparer.OrdinalIgnoreCase);
+            Title = System.Text.RegularExpressions.Regex.Match(html, "<title>(.*?)</title>").Groups[1].Value;
 
             Button doneButton = new Button { Text = "Done", AutoSize = true, Anchor = AnchorStyles.Right };
             doneButton.Click += delegate { Frame.GoBack(); };
