@@ -126,11 +126,11 @@ namespace Cyvavo.TimeLimits.StatusMonitor
                 // The getter reads the menu checks, so it depends on exactly one audio item being
                 // checked; with none checked it falls to FiveMinuteWarning.
                 if (audioAll.Checked)
-                    return AudioReminderMode.All;
+                    return AudioReminderMode.Regularly;
                 else if (audioMute.Checked)
                     return AudioReminderMode.None;
                 else
-                    return AudioReminderMode.FiveMinuteWarning;
+                    return AudioReminderMode.AtFiveMinuteIntervals;
             }
             set
             {
@@ -143,13 +143,13 @@ namespace Cyvavo.TimeLimits.StatusMonitor
                 {
                     default:
                         throw new ArgumentOutOfRangeException("value");
-                    case AudioReminderMode.All:
+                    case AudioReminderMode.Regularly:
                         audioAll.Checked = true;
                         break;
                     case AudioReminderMode.None:
                         audioMute.Checked = true;
                         break;
-                    case AudioReminderMode.FiveMinuteWarning:
+                    case AudioReminderMode.AtFiveMinuteIntervals:
                         audioFiveMinute.Checked = true;
                         break;
                 }

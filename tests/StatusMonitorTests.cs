@@ -1,0 +1,124 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.Remoting;
+using System.Runtime.Remoting.Channels;
+using System.Runtime.Remoting.Channels.Ipc;
+using System.Security.Principal;
+using System.Windows.Forms;
+using Cyvavo.TimeLimits.ClientCommon;
+using Cyvavo.TimeLimits.Common;
+using Cyvavo.TimeLimits.Server;
+using Cyvavo.TimeLimits.StatusMonitor;
+using Xunit;
+
+namespace Cyvavo.TimeLimits.Tests
+{
+	public class StatusMonitorTests
+	{
+		/// <summary>The account running the tests is the child here, as Mirror sees it.</summary>
+		static ServiceState ChildState(int dailyMinutes, bool weekly, params TimeRange[] used)
+		{
+			var me = new Mirror().CurrentIdentity().SecurityId;
+			var limits = new Limits { DurationLimitIsEnforced = true, WeekHoursIsEnforced = weekly, WeekHours = 5 };
+			foreach (DayOfWeek day in Enum.GetValues(typeof(DayOfWeek)))
+				limits.DurationLimit[day] = new DurationLimit(dailyMinutes);
+			var log = new UsageLog(me);
+			foreach (var range in used) log.Add(range);
+			var history = new History { LastUpdated = DateTime.UtcNow };
+			history.Add(log);
+			var state = new ServiceState { LimitsCollection = new LimitsCollection { { me, limits } }, History = history, GlobalOptions = new GlobalOptions(), FirstUseOn = DateTime.UtcNow.AddDays(-1) };
+			return state;
+		}
+
+		[Fact]
+		public void QuickReportShowsTimeLeftAndUsed()
+		{
+			var now = DateTime.UtcNow;
+			var report = new QuickReportData(ChildState(60, true, new TimeRange(now.AddMinutes(-20), now)));
+			Assert.False(report.IsProductExpired);
+			Assert.Equal(TimeSpan.FromMinutes(20), report.UsedToday);
+			Assert.Equal(TimeSpan.FromMinutes(40), report.LeftRightNow);
+			Assert.Equal(DayOfWeek.Monday, report.WeekStartsOn);
+
+			var tip = report.ToTaskBarIconMessage();
+			Assert.Contains("Left today: 40m", tip);
+			Assert.Contains("Used today: 20m", tip);
+			Assert.Contains("Left this week (Mon to Sun):", tip);
+			Assert.DoesNotContain("<", tip);
+			Assert.DoesNotContain("Unlimited", tip);
+		}
+
+		[Fact]
+		public void OutOfTimeMessageSaysWhenToComeBackOrToAskAParent()
+		{
+			var now = DateTime.UtcNow;
+			var usedUp = new QuickReportData(ChildState(20, false, new TimeRange(now.AddMinutes(-20), now)));
+			Assert.Equal(TimeSpan.Zero, usedUp.LeftRightNow);
+			var message = usedUp.ToOutOfTimeMessage();
+			Assert.Contains("can use the computer again on", message);
+			Assert.DoesNotContain("Ask a parent", message);
+			Assert.DoesNotContain("this week", message);
+
+			var tooLittle = new QuickReportData(ChildState(5, false, new TimeRange(now.AddMinutes(-5), now)));
+			message = tooLittle.ToOutOfTimeMessage();
+			Assert.Null(tooLittle.WaitFromNow);
+			Assert.Contains("Ask a parent", message);
+			Assert.DoesNotContain("again on", message);
+		}
+
+		[Fact]
+		public void CountdownWarnsAtEachThreshold()
+		{
+			var timer = new DisconnectCountdownTimer();
+			Assert.Equal(TaskBarIcon.Great, timer.FindRecentTick(TimeSpan.FromHours(2)).TaskBarIcon);
+			Assert.Equal(TaskBarIcon.Good, timer.FindRecentTick(TimeSpan.FromMinutes(45)).TaskBarIcon);
+			Assert.Equal(TaskBarIcon.Fair, timer.FindRecentTick(TimeSpan.FromMinutes(30)).TaskBarIcon);
+			Assert.Equal(ToolTipIcon.Warning, timer.FindRecentTick(TimeSpan.FromMinutes(15)).BalloonIcon);
+			Assert.Equal(TaskBarIcon.Critical, timer.FindRecentTick(TimeSpan.FromMinutes(4)).TaskBarIcon);
+			Assert.Equal(ToolTipIcon.Error, timer.FindRecentTick(TimeSpan.FromSeconds(50)).BalloonIcon);
+
+			var ticks = new List<TimeSpan>();
+			timer.Tick += (sender, e) => ticks.Add(e.TimeLeft);
+			timer.Start(TimeSpan.FromMinutes(2) + TimeSpan.FromSeconds(1));
+			var until = DateTime.UtcNow.AddSeconds(3);
+			while (DateTime.UtcNow < until) Application.DoEvents();
+			timer.Stop();
+			Assert.Equal(new[] { TimeSpan.FromMinutes(2) }, ticks);
+		}
+
+		[Fact]
+		public void AudioModeIsStoredAsTheChildsOption()
+		{
+			var folder = Path.Combine(Path.GetTempPath(), "tuk-monitor-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			var clock = new TestClock { UtcNow = DateTime.UtcNow };
+			var dataAccess = new DataAccess(folder);
+			var me = new Mirror().CurrentIdentity();
+			var service = new TimeLimitService(new TestIdentity { Account = me }, new SessionTimer(clock, new SessionLogger(clock, dataAccess.History), new SessionManager(new TestTerminalServices(), clock)),
+				new Calculator(), new ProductKeyValidator(), new FirstUseMonitor(clock, new MemoryPersister<DateTime?>()), new GracePeriodCalculator(), dataAccess);
+			var channel = new IpcServerChannel(new Hashtable { { "portName", "zenvelixtimelimits" }, { "name", "monitor-test" } }, null);
+			ChannelServices.RegisterChannel(channel, false);
+			RemotingServices.Marshal(service, "timeLimitService.rem", typeof(ITimeLimitService));
+			try
+			{
+				var persister = new ChildOptionsPersister();
+				Assert.Equal(AudioReminderMode.Regularly, persister.Open().AudioReminderMode);
+				var options = persister.Open();
+				options.AudioReminderMode = AudioReminderMode.FiveMinuteWarning;
+				persister.Save(options);
+				Assert.Equal(AudioReminderMode.AtFiveMinuteIntervals, persister.Open().AudioReminderMode);
+				Assert.Equal(AudioReminderMode.AtFiveMinuteIntervals, new DataAccess(folder).ChildOptionsCollection.Open()[me.SecurityId].AudioReminderMode);
+			}
+			finally
+			{
+				RemotingServices.Disconnect(service);
+				channel.StopListening(null);
+				ChannelServices.UnregisterChannel(channel);
+				service.Dispose();
+				Directory.Delete(folder, true);
+			}
+		}
+	}
+}
