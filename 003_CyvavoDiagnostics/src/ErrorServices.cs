@@ -31,8 +31,13 @@ namespace Cyvavo.Diagnostics {
                 report.Overview.AddOverviewRow ("Exception Retrieving Accounts", ex.ToString ());
             }
 
-            foreach (var service in ServiceController.GetServices ())
-                report.Services.AddServicesRow (service.DisplayName, service.ServiceName, service.Status.ToString ());
+            try {
+                foreach (var service in ServiceController.GetServices ())
+                    report.Services.AddServicesRow (service.DisplayName, service.ServiceName, service.Status.ToString ());
+            }
+            catch (Exception ex) {
+                report.Overview.AddOverviewRow ("Exception Retrieving Services", ex.ToString ());
+            }
 
             string startMode = null, status = null;
 

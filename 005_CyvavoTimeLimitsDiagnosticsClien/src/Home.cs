@@ -8,6 +8,7 @@ using System.Xml.Serialization;
 using System.Text.RegularExpressions;
 
 using Cyvavo.Diagnostics;
+using TimesUpKidzWebService = Cyvavo.Diagnostics.TimesUpKidzWebService;
 
 
 
