@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Cyvavo.Diagnostics;
 using Xunit;
@@ -56,6 +57,18 @@ namespace Cyvavo.TimeLimits.Tests
 			var view = new DataView(report.EventLog, null, "SortOrder ASC", DataViewRowState.CurrentRows);
 			Assert.Contains("first", (string)view[0]["Message"]);
 			Assert.Contains("second", (string)view[1]["Message"]);
+		}
+
+		[Fact]
+		public void ChangeHistoryListsWhoChangedTheLimitsNamesWithSpacesIncluded()
+		{
+			using (var log = new EventLog("Application", ".", "TimesUpKidz"))
+				log.WriteEntry("Server.TimeLimitService.SetLimits : Changed by Pat Parent\r\n[tukevent:limitchange,Pat Parent]", EventLogEntryType.Warning);
+			var page = new Cyvavo.TimeLimits.Administrator.TimeLimitChangeHistory();
+			page.GetType().GetMethod("Worker_DoWork", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { this, new System.ComponentModel.DoWorkEventArgs(null) });
+			var events = (DataSet)page.GetType().GetField("eventsData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+			Assert.Equal(1, events.Tables["TimeLimitChangeHistory"].Rows.Count);
+			Assert.Equal("Pat Parent", events.Tables["TimeLimitChangeHistory"].Rows[0]["Who"]);
 		}
 
 		[Fact]

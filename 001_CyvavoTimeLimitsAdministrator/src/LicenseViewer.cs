@@ -68,6 +68,27 @@ namespace Cyvavo.TimeLimits.Administrator
 			return configFilePaths;
 		}
 
+		/// <summary>
+		/// Shows the licence in force, or the trial's end while there is none.
+		/// </summary>
+		public override void OnPageEnter(EventArgs e)
+		{
+			base.OnPageEnter(e);
+			Common.ServiceState state;
+			using (ClientCommon.ServiceConnection connection = new ClientCommon.ServiceConnection())
+			{
+				state = connection.Service.GetState();
+			}
+			versionLabel.Text = "Version " + Application.ProductVersion;
+			Common.ProductLicense license = state.ProductLicense;
+			DateTime? expires = license == null ? (DateTime?)null : license.ExpiresOn.StartLocal.ToUniversalTime();
+			DateTime expiresOn = new Common.Calculator().ProductExpiresOn(expires, state.FirstUseOn, DateTime.UtcNow);
+			expireLabel.Text = expiresOn == DateTime.MaxValue ? "Never" : expiresOn.ToLocalTime().ToShortDateString();
+			registeredToLabel.Text = license == null ? "Trial (no product key)" : license.LicensedTo;
+			// The service keeps the key, not its serial, in the state it hands out.
+			serialLabel.Text = "-";
+		}
+
 		private void doneButton_Click(object sender, EventArgs e)
 		{
 			Frame.GoBack();

@@ -245,7 +245,6 @@ namespace Cyvavo.TimeLimits.Administrator
             this.timeLimitChangeHistoryBindingSource.AllowNew = false;
             this.timeLimitChangeHistoryBindingSource.DataMember = "TimeLimitChangeHistory";
             this.timeLimitChangeHistoryBindingSource.DataSource = this.eventsData;
-            this.timeLimitChangeHistoryBindingSource.Sort = "When DESC";
             // 
             // eventsData
             // 
@@ -358,6 +357,8 @@ namespace Cyvavo.TimeLimits.Administrator
             ((System.ComponentModel.ISupportInitialize)(this.reportGrid)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.timeLimitChangeHistoryBindingSource)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.eventsData)).EndInit();
+            // Set once the data set is initialized: Mono refuses a sort while the list waits for it.
+            this.timeLimitChangeHistoryBindingSource.Sort = "When DESC";
             this.explanationFlowPanel.ResumeLayout(false);
             this.explanationFlowPanel.PerformLayout();
             this.contentPanel.ResumeLayout(false);
