@@ -1,10 +1,5 @@
 using System;
-using System.Collections;
-using System.IO;
 using System.Reflection;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Channels;
-using System.Runtime.Remoting.Channels.Ipc;
 using System.Security.Principal;
 using System.Windows.Forms;
 using Cyvavo.TimeLimits.Administrator;
@@ -25,23 +20,14 @@ namespace Cyvavo.TimeLimits.Tests
 		static readonly SecurityIdentifier Kid = new SecurityIdentifier("S-1-22-1-1001");
 		static readonly Account KidAccount = new Account(Kid, "Kid", false);
 
-		readonly string folder = Path.Combine(Path.GetTempPath(), "tuk-admin-" + Guid.NewGuid().ToString("N"));
+		readonly PublishedService published = new PublishedService(new Mirror().CurrentIdentity());
 		readonly TimeLimitService service;
-		readonly IpcServerChannel channel;
 		readonly Form form = new Form { Width = 1000, Height = 800 };
 		readonly Frame frame = new Frame { Dock = DockStyle.Fill };
 
 		public AdministratorTests()
 		{
-			Directory.CreateDirectory(folder);
-			var clock = new TestClock { UtcNow = DateTime.UtcNow };
-			var dataAccess = new DataAccess(folder);
-			var timer = new SessionTimer(clock, new SessionLogger(clock, dataAccess.History), new SessionManager(new TestTerminalServices(), clock));
-			var parent = new Mirror().CurrentIdentity();
-			service = new TimeLimitService(new TestIdentity { Account = parent }, timer, new Calculator(), new ProductKeyValidator(), new FirstUseMonitor(clock, new MemoryPersister<DateTime?>()), new GracePeriodCalculator(), dataAccess);
-			channel = new IpcServerChannel(new Hashtable { { "portName", "zenvelixtimelimits" }, { "name", "test" } }, null);
-			ChannelServices.RegisterChannel(channel, false);
-			RemotingServices.Marshal(service, "timeLimitService.rem", typeof(ITimeLimitService));
+			service = published.Service;
 			new Browser().Dispose(); // sets Browser.CurrentIdentity, as the program's start does
 			form.Controls.Add(frame);
 			form.Show();
@@ -50,11 +36,7 @@ namespace Cyvavo.TimeLimits.Tests
 		public void Dispose()
 		{
 			form.Dispose();
-			RemotingServices.Disconnect(service);
-			channel.StopListening(null);
-			ChannelServices.UnregisterChannel(channel);
-			service.Dispose();
-			Directory.Delete(folder, true);
+			published.Dispose();
 		}
 
 		static T Field<T>(object page, string name)

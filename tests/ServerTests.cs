@@ -69,6 +69,38 @@ namespace Cyvavo.TimeLimits.Tests
 		public void Save(T data) { Value = data; }
 	}
 
+	/// <summary>
+	/// A TimeLimitService over files in a temporary folder, published in this process on the
+	/// service's IPC address as 009 publishes it; the caller is the given account.
+	/// </summary>
+	class PublishedService : IDisposable
+	{
+		public readonly string Folder = Path.Combine(Path.GetTempPath(), "tuk-" + Guid.NewGuid().ToString("N"));
+		public readonly TimeLimitService Service;
+		readonly System.Runtime.Remoting.Channels.Ipc.IpcServerChannel channel;
+
+		public PublishedService(Account caller)
+		{
+			Directory.CreateDirectory(Folder);
+			var clock = new TestClock { UtcNow = DateTime.UtcNow };
+			var dataAccess = new DataAccess(Folder);
+			var timer = new SessionTimer(clock, new SessionLogger(clock, dataAccess.History), new SessionManager(new TestTerminalServices(), clock));
+			Service = new TimeLimitService(new TestIdentity { Account = caller }, timer, new Calculator(), new ProductKeyValidator(), new FirstUseMonitor(clock, new MemoryPersister<DateTime?>()), new GracePeriodCalculator(), dataAccess);
+			channel = new System.Runtime.Remoting.Channels.Ipc.IpcServerChannel(new System.Collections.Hashtable { { "portName", "zenvelixtimelimits" }, { "name", Folder } }, null);
+			System.Runtime.Remoting.Channels.ChannelServices.RegisterChannel(channel, false);
+			System.Runtime.Remoting.RemotingServices.Marshal(Service, "timeLimitService.rem", typeof(ITimeLimitService));
+		}
+
+		public void Dispose()
+		{
+			System.Runtime.Remoting.RemotingServices.Disconnect(Service);
+			channel.StopListening(null);
+			System.Runtime.Remoting.Channels.ChannelServices.UnregisterChannel(channel);
+			Service.Dispose();
+			Directory.Delete(Folder, true);
+		}
+	}
+
 	public class ServerTests : IDisposable
 	{
 		static readonly SecurityIdentifier Kid = new SecurityIdentifier("S-1-22-1-1001");

@@ -1,10 +1,5 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.IO;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Channels;
-using System.Runtime.Remoting.Channels.Ipc;
 using System.Security.Principal;
 using System.Windows.Forms;
 using Cyvavo.TimeLimits.ClientCommon;
@@ -91,17 +86,8 @@ namespace Cyvavo.TimeLimits.Tests
 		[Fact]
 		public void AudioModeIsStoredAsTheChildsOption()
 		{
-			var folder = Path.Combine(Path.GetTempPath(), "tuk-monitor-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(folder);
-			var clock = new TestClock { UtcNow = DateTime.UtcNow };
-			var dataAccess = new DataAccess(folder);
 			var me = new Mirror().CurrentIdentity();
-			var service = new TimeLimitService(new TestIdentity { Account = me }, new SessionTimer(clock, new SessionLogger(clock, dataAccess.History), new SessionManager(new TestTerminalServices(), clock)),
-				new Calculator(), new ProductKeyValidator(), new FirstUseMonitor(clock, new MemoryPersister<DateTime?>()), new GracePeriodCalculator(), dataAccess);
-			var channel = new IpcServerChannel(new Hashtable { { "portName", "zenvelixtimelimits" }, { "name", "monitor-test" } }, null);
-			ChannelServices.RegisterChannel(channel, false);
-			RemotingServices.Marshal(service, "timeLimitService.rem", typeof(ITimeLimitService));
-			try
+			using (var published = new PublishedService(me))
 			{
 				var persister = new ChildOptionsPersister();
 				Assert.Equal(AudioReminderMode.Regularly, persister.Open().AudioReminderMode);
@@ -109,15 +95,7 @@ namespace Cyvavo.TimeLimits.Tests
 				options.AudioReminderMode = AudioReminderMode.FiveMinuteWarning;
 				persister.Save(options);
 				Assert.Equal(AudioReminderMode.AtFiveMinuteIntervals, persister.Open().AudioReminderMode);
-				Assert.Equal(AudioReminderMode.AtFiveMinuteIntervals, new DataAccess(folder).ChildOptionsCollection.Open()[me.SecurityId].AudioReminderMode);
-			}
-			finally
-			{
-				RemotingServices.Disconnect(service);
-				channel.StopListening(null);
-				ChannelServices.UnregisterChannel(channel);
-				service.Dispose();
-				Directory.Delete(folder, true);
+				Assert.Equal(AudioReminderMode.AtFiveMinuteIntervals, new DataAccess(published.Folder).ChildOptionsCollection.Open()[me.SecurityId].AudioReminderMode);
 			}
 		}
 	}
