@@ -13,7 +13,6 @@ namespace Cyvavo.TimeLimits.Server
     {
         readonly object sync = new object();
         readonly ITerminalServices terminalServices;
-        readonly IClock clock;
         SessionManagerState state;
 
         public SessionManager(ITerminalServices terminalServices, IClock clock)
@@ -27,7 +26,6 @@ namespace Cyvavo.TimeLimits.Server
                 throw new ArgumentNullException("clock");
             }
             this.terminalServices = terminalServices;
-            this.clock = clock;
             uint console = terminalServices.GetConsoleSessionId();
             SecurityIdentifier user = terminalServices.GetSecurityIDFromSessionID(console);
             this.state = new SessionManagerState(user, user == null ? uint.MaxValue : console);
