@@ -21,6 +21,10 @@ namespace Cyvavo.TimeLimits.Administrator
         public TimeLimitChangeHistory()
         {
             InitializeComponent();
+            // Mono draws no text in a cell whose row is not taller than its font's line plus the
+            // cell padding; the designer's 22 px row is enough on Windows.
+            if (Type.GetType("Mono.Runtime") != null)
+                reportGrid.RowTemplate.Height += 3;
         }
 
         #endregion

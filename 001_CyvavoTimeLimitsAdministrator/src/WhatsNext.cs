@@ -9,6 +9,10 @@ namespace Cyvavo.TimeLimits.Administrator
         public WhatsNext()
         {
             InitializeComponent();
+            // Mono sizes the panel from the explanation's unwrapped height, which leaves the
+            // button below the panel's edge; the height for the panel's width is right.
+            if (Type.GetType("Mono.Runtime") != null)
+                flowLayoutPanel1.MinimumSize = flowLayoutPanel1.GetPreferredSize(new System.Drawing.Size(flowLayoutPanel1.Width, 0));
         }
 
         void DoneButton_Click(object sender, EventArgs e)
