@@ -19,23 +19,6 @@ namespace Cyvavo.TimeLimits.Server.TimesUpKidzWebService {
         }
     }
     
-    public class SubmitErrorReportCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
-        
-        private object[] results;
-        
-        internal SubmitErrorReportCompletedEventArgs(object[] results, System.Exception exception, bool cancelled, object userState) : 
-                base(exception, cancelled, userState) {
-            this.results = results;
-        }
-        
-        public bool Result {
-            get {
-                this.RaiseExceptionIfNecessary();
-                return ((bool)(this.results[0]));
-            }
-        }
-    }
-    
     public class SubscribeFreeTrialCompletedEventArgs : System.ComponentModel.AsyncCompletedEventArgs {
         
         private object[] results;
