@@ -59,8 +59,11 @@ namespace Cyvavo.TimeLimits.Tests
 
 			page = new LimitsTypical(KidAccount);
 			frame.Go(page);
+			var weekStart = Field<LinkLabel>(page, "changeWeekStartsOnLink");
+			Assert.Equal("Monday", weekStart.Text.Substring(weekStart.Links[0].Start, weekStart.Links[0].Length));
 			Field<CheckBox>(page, "weeklyHoursEnabled").Checked = true;
-			Field<DurationComboBox>(page, "weeklyHoursCombo").SelectedMinutes = 10 * 60;
+			var weeklyHours = Field<DurationComboBox>(page, "weeklyHoursCombo");
+			weeklyHours.SelectedIndex = weeklyHours.FindStringExact("10h");
 			Field<CheckBox>(page, "sessionEnabled").Checked = true;
 			Call(page, "Ok_Click", this, EventArgs.Empty);
 

@@ -57,6 +57,9 @@ namespace Cyvavo.TimeLimits.Administrator
 			this.DisplayMember = Column.DisplayText.ToString();
 			this.ValueMember = Column.Minutes.ToString();
 			this.DataSource = displayView;
+			// Its own context binds the list at once: under Mono, a page entered after the first takes
+			// the window's context panel by panel without telling the controls below, and the list stayed empty.
+			this.BindingContext = new BindingContext();
 		}
 
 		/// <summary>

@@ -360,6 +360,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
                                 FlowDirection = FlowDirection.TopDown,
                                 AutoSizeMode = AutoSizeMode.GrowAndShrink,
                                 AutoSize = true,
+                                WrapContents = false,
                             };
 
                             panel.SuspendLayout();
@@ -427,6 +428,9 @@ namespace Cyvavo.TimeLimits.ClientCommon
                             // The summary sits in the Date column and spans every column, which is
                             // why the other cells of that row are None.
                             calendar.SetColumnSpan(panel, calendar.ColumnCount);
+                            // Mono's table leaves a wide span out of its column widths: the notes
+                            // keep their own width, one line each, in place of wrapping out of view.
+                            panel.MinimumSize = panel.PreferredSize;
                             break;
 
                         case CellType.None:
@@ -459,6 +463,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
                 FlowDirection = FlowDirection.LeftToRight,
                 AutoSize = true,
                 AutoSizeMode = AutoSizeMode.GrowAndShrink,
+                WrapContents = false,
             };
 
             Label icon = new Label() { Text = char.ConvertFromUtf32(0x25CF), AutoSize = true };
