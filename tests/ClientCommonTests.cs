@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Security.Principal;
 using System.Windows.Forms;
 using Cyvavo.TimeLimits.ClientCommon;
@@ -111,7 +113,7 @@ namespace Cyvavo.TimeLimits.Tests
 		}
 
 		[Fact]
-		public void CalendarAndChartDrawInAForm()
+		public void CalendarShowsADateLinkADayAndTodaysNoteAndTheChartTodaysUse()
 		{
 			var state = KidState(new TimeRange(At(16, 8), At(16, 8, 45)));
 			using (var form = new Form { Width = 900, Height = 700 })
@@ -124,7 +126,17 @@ namespace Cyvavo.TimeLimits.Tests
 				calendar.Draw(state, KidAccount, At(16, 10), 15, true);
 				chart.DrawChart(state.History.Find(Kid), At(16, 10), DayOfWeek.Monday);
 				Application.DoEvents();
-				Assert.True(calendar.Controls.Count > 0);
+
+				var table = calendar.Controls[0];
+				Assert.Equal(15, table.Controls.OfType<DelimitedLinkLabel>().Count());
+				var summary = table.Controls.OfType<FlowLayoutPanel>().Single();
+				var note = summary.Controls[0].Controls[1];
+				Assert.Equal("You have 1h 15m left and have used 45m today.", note.Text);
+				Assert.True(summary.RectangleToScreen(summary.ClientRectangle).Contains(note.RectangleToScreen(note.ClientRectangle)));
+
+				var zed = (ZedGraph.ZedGraphControl)typeof(HistoryChart).GetField("zed", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart);
+				var days = zed.MasterPane.PaneList[0].CurveList[0].Points;
+				Assert.Equal(45, days[days.Count - 1].Y);
 			}
 		}
 	}

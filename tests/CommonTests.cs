@@ -115,13 +115,6 @@ namespace Cyvavo.TimeLimits.Tests
 			Assert.Equal(TimeSpan.MaxValue, new Calculator().UntilDisconnect(state, Kid, At(16, 10)));
 			Assert.Equal(TimeSpan.FromMinutes(60), new Calculator().UntilDisconnectAssumeLicensed(state, Kid, At(16, 10)));
 		}
-
-		[Fact]
-		public void UsageLeftInDayFollowsTheForecast()
-		{
-			var state = State(DailyMinutes(60), new TimeRange(At(16, 8), At(16, 8, 20)));
-			Assert.Equal(TimeSpan.FromMinutes(40), Calculator.UsageLeftInDay(At(16, 10), new Account(Kid, "kid", false), state));
-		}
 	}
 
 	public class UsageTests
@@ -144,23 +137,6 @@ namespace Cyvavo.TimeLimits.Tests
 			Assert.Equal(new TimeRange(At(10), At(11, 30)), log[0]);
 			Assert.Equal(TimeSpan.FromMinutes(120), log.Total(TimeRange.Max));
 			Assert.Equal(TimeSpan.FromMinutes(60), log.Total(new TimeRange(At(11), At(13, 30))));
-		}
-
-		[Fact]
-		public void HistoryCloneOwnsItsLogsAndCurrentLog()
-		{
-			var history = new History();
-			history.Add(new UsageLog(Kid));
-			history.CurrentLog = history[Kid];
-			history.CurrentLog.Add(At(10), At(12));
-
-			var clone = (History)history.Clone();
-			Assert.Same(clone[Kid], clone.CurrentLog);
-			clone.CurrentLog.FilterOutFuture(At(11));
-
-			Assert.Equal(TimeSpan.FromHours(2), history.Total(Kid, TimeRange.Max));
-			Assert.Equal(TimeSpan.FromHours(1), clone.Total(Kid, TimeRange.Max));
-			Assert.Equal(TimeSpan.Zero, clone.Total(new SecurityIdentifier("S-1-22-1-1002"), TimeRange.Max));
 		}
 	}
 

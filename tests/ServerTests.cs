@@ -14,7 +14,8 @@ namespace Cyvavo.TimeLimits.Tests
 	{
 		public List<KeyValuePair<DateTime, TimerProperties>> Timers = new List<KeyValuePair<DateTime, TimerProperties>>();
 
-		public DateTime UtcNow { get; set; } = new DateTime(2026, 12, 16, 9, 0, 0, DateTimeKind.Utc);
+		/// <summary>09:00 local, inside the tests' allowed hours whatever the time zone.</summary>
+		public DateTime UtcNow { get; set; } = new DateTime(2026, 12, 16, 9, 0, 0, DateTimeKind.Local).ToUniversalTime();
 
 		public TimeSpan TimerAccuracy => TimeSpan.Zero;
 
@@ -161,7 +162,7 @@ namespace Cyvavo.TimeLimits.Tests
 		}
 
 		[Fact]
-		public void UsageIsRecordedAndKeptAcrossARestart()
+		public void UsageIsRecordedAndKeptAcrossAClockSetBackAndARestart()
 		{
 			var service = Start();
 			LogOn(Kid);
@@ -172,6 +173,11 @@ namespace Cyvavo.TimeLimits.Tests
 			sessionManager.ProcessSessionChange(SessionChangeReason.SessionLock, 1);
 			clock.Advance(TimeSpan.FromMinutes(30));
 			Assert.Null(service.GetState().History.CurrentLog);
+
+			// With the clock set back, clients see none of the later use; the service keeps it.
+			clock.UtcNow -= TimeSpan.FromHours(1);
+			Assert.Equal(TimeSpan.Zero, service.GetState().History.Total(Kid, TimeRange.Max));
+			clock.UtcNow += TimeSpan.FromHours(1);
 			Stop(service);
 
 			var restarted = Start().GetState();

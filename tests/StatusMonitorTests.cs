@@ -12,6 +12,9 @@ namespace Cyvavo.TimeLimits.Tests
 {
 	public class StatusMonitorTests
 	{
+		/// <summary>Noon local: the usage before it falls on the same day at any hour the tests run.</summary>
+		static readonly DateTime Now = new DateTime(2026, 12, 16, 12, 0, 0, DateTimeKind.Local).ToUniversalTime();
+
 		/// <summary>The account running the tests is the child here, as Mirror sees it.</summary>
 		static ServiceState ChildState(int dailyMinutes, bool weekly, params TimeRange[] used)
 		{
@@ -21,17 +24,16 @@ namespace Cyvavo.TimeLimits.Tests
 				limits.DurationLimit[day] = new DurationLimit(dailyMinutes);
 			var log = new UsageLog(me);
 			foreach (var range in used) log.Add(range);
-			var history = new History { LastUpdated = DateTime.UtcNow };
+			var history = new History { LastUpdated = Now };
 			history.Add(log);
-			var state = new ServiceState { LimitsCollection = new LimitsCollection { { me, limits } }, History = history, GlobalOptions = new GlobalOptions(), FirstUseOn = DateTime.UtcNow.AddDays(-1) };
+			var state = new ServiceState { LimitsCollection = new LimitsCollection { { me, limits } }, History = history, GlobalOptions = new GlobalOptions(), FirstUseOn = Now.AddDays(-1) };
 			return state;
 		}
 
 		[Fact]
 		public void QuickReportShowsTimeLeftAndUsed()
 		{
-			var now = DateTime.UtcNow;
-			var report = new QuickReportData(ChildState(60, true, new TimeRange(now.AddMinutes(-20), now)));
+			var report = new QuickReportData(ChildState(60, true, new TimeRange(Now.AddMinutes(-20), Now)));
 			Assert.False(report.IsProductExpired);
 			Assert.Equal(TimeSpan.FromMinutes(20), report.UsedToday);
 			Assert.Equal(TimeSpan.FromMinutes(40), report.LeftRightNow);
@@ -48,15 +50,14 @@ namespace Cyvavo.TimeLimits.Tests
 		[Fact]
 		public void OutOfTimeMessageSaysWhenToComeBackOrToAskAParent()
 		{
-			var now = DateTime.UtcNow;
-			var usedUp = new QuickReportData(ChildState(20, false, new TimeRange(now.AddMinutes(-20), now)));
+			var usedUp = new QuickReportData(ChildState(20, false, new TimeRange(Now.AddMinutes(-20), Now)));
 			Assert.Equal(TimeSpan.Zero, usedUp.LeftRightNow);
 			var message = usedUp.ToOutOfTimeMessage();
 			Assert.Contains("can use the computer again on", message);
 			Assert.DoesNotContain("Ask a parent", message);
 			Assert.DoesNotContain("this week", message);
 
-			var tooLittle = new QuickReportData(ChildState(5, false, new TimeRange(now.AddMinutes(-5), now)));
+			var tooLittle = new QuickReportData(ChildState(5, false, new TimeRange(Now.AddMinutes(-5), Now)));
 			message = tooLittle.ToOutOfTimeMessage();
 			Assert.Null(tooLittle.WaitFromNow);
 			Assert.Contains("Ask a parent", message);
