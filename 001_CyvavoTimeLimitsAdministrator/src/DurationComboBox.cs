@@ -35,7 +35,7 @@ namespace Cyvavo.TimeLimits.Administrator
 		private readonly DataView displayView;
 		private readonly DataView temporaryView;
 		/// <summary>
-		/// The value to select; a list that is not bound yet (no BindingContext) takes it once it is.
+		/// The value last selected, given back while the list has none selected (as after SetUsage).
 		/// </summary>
 		private int selectedMinutes;
 
@@ -114,13 +114,6 @@ namespace Cyvavo.TimeLimits.Administrator
 				selectedMinutes = value;
 				this.SelectedValue = value;
 			}
-		}
-
-		protected override void OnBindingContextChanged(EventArgs e)
-		{
-			int minutes = selectedMinutes;
-			base.OnBindingContextChanged(e);
-			this.SelectedValue = selectedMinutes = minutes;
 		}
 
 		protected override void OnSelectedValueChanged(EventArgs e)
