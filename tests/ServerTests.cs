@@ -186,6 +186,22 @@ namespace Cyvavo.TimeLimits.Tests
 		}
 
 		[Fact]
+		public void ASessionOpenInTheLoadedHistoryCountsFromTheStartAndIsSavedAtTheEnd()
+		{
+			var loaded = new History();
+			loaded.Add(new UsageLog(Kid));
+			loaded.CurrentLog = loaded[Kid];
+			var persister = new MemoryPersister<History> { Value = loaded };
+			var logger = new SessionLogger(clock, persister);
+			clock.Advance(TimeSpan.FromMinutes(5));
+			Assert.Equal(TimeSpan.FromMinutes(5), logger.History().Total(Kid, TimeRange.Max));
+
+			logger.Dispose();
+			Assert.NotSame(loaded, persister.Value);
+			Assert.Equal(TimeSpan.FromMinutes(5), persister.Value.Total(Kid, TimeRange.Max));
+		}
+
+		[Fact]
 		public void LimitsFromAnAdministratorAreStoredAndOthersAreRefused()
 		{
 			var service = Start();

@@ -35,6 +35,8 @@ namespace Cyvavo.TimeLimits.Server
         private void CreateDirectory()
         {
             DirectorySecurity sec = new DirectorySecurity();
+            // Inherited rules are dropped, so only the accounts below have access.
+            sec.SetAccessRuleProtection(true, false);
 
             WellKnownSidType[] securedIdentities = new WellKnownSidType[2] {
                 WellKnownSidType.LocalSystemSid,

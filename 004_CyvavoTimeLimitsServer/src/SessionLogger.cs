@@ -43,8 +43,9 @@ namespace Cyvavo.TimeLimits.Server
 
                 this.historyPersister = historyPersister;
                 // History persisted by an earlier run is loaded here and may already have a
-                // current log.
+                // current log, whose session is counted from now.
                 this.history = this.historyPersister.Open();
+                this.sessionStart = this.clock.UtcNow;
 
                 this.historyHasChanged = false;
 
@@ -270,10 +271,17 @@ namespace Cyvavo.TimeLimits.Server
                     }
 
                     // Unsaved changes are queued ahead of the end marker, so the saver writes them
-                    // before it exits.
+                    // before it exits. With no saver (recording never started) they are saved here.
                     if (this.historyHasChanged == true)
                     {
-                        this.autosaveQueue.Enqueue((History)this.history.Clone());
+                        if (this.autosaveQueue != null)
+                        {
+                            this.autosaveQueue.Enqueue((History)this.history.Clone());
+                        }
+                        else
+                        {
+                            this.historyPersister.Save((History)this.history.Clone());
+                        }
                         this.historyHasChanged = false;
                     }
 
