@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using Cyvavo.Diagnostics;
 using Xunit;
 
@@ -64,11 +65,22 @@ namespace Cyvavo.TimeLimits.Tests
 		{
 			using (var log = new EventLog("Application", ".", "TimesUpKidz"))
 				log.WriteEntry("Server.TimeLimitService.SetLimits : Changed by Pat Parent\r\n[tukevent:limitchange,Pat Parent]", EventLogEntryType.Warning);
-			var page = new Cyvavo.TimeLimits.Administrator.TimeLimitChangeHistory();
-			page.GetType().GetMethod("Worker_DoWork", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(page, new object[] { this, new System.ComponentModel.DoWorkEventArgs(null) });
-			var events = (DataSet)page.GetType().GetField("eventsData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
-			Assert.Equal(1, events.Tables["TimeLimitChangeHistory"].Rows.Count);
-			Assert.Equal("Pat Parent", events.Tables["TimeLimitChangeHistory"].Rows[0]["Who"]);
+			using (var form = new Form())
+			{
+				var frame = new Cyvavo.TimeLimits.Navigator.Frame { Dock = DockStyle.Fill };
+				form.Controls.Add(frame);
+				form.Show();
+				var page = new Cyvavo.TimeLimits.Administrator.TimeLimitChangeHistory();
+				frame.Go(page);
+				// The worker reads the log before this thread gets to the page's messages.
+				Thread.Sleep(2000);
+				var done = (Button)page.GetType().GetField("doneButton", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+				var until = DateTime.UtcNow.AddSeconds(10);
+				while (!done.Visible && DateTime.UtcNow < until) Application.DoEvents();
+				var events = (DataSet)page.GetType().GetField("eventsData", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(page);
+				Assert.Equal(1, events.Tables["TimeLimitChangeHistory"].Rows.Count);
+				Assert.Equal("Pat Parent", events.Tables["TimeLimitChangeHistory"].Rows[0]["Who"]);
+			}
 		}
 
 		[Fact]

@@ -139,7 +139,7 @@ namespace Cyvavo.TimeLimits.Administrator
             
             set
             {
-                if (cornerRadius < 0)
+                if (value < 0)
                     throw new ArgumentOutOfRangeException();
 
                 cornerRadius = value;

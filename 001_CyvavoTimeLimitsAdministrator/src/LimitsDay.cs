@@ -41,9 +41,8 @@ namespace Cyvavo.TimeLimits.Administrator {
 			durationEnabled.Checked = dayLimits.DurationLimitIsEnforced;
 			durationLimit.Enabled = dayLimits.DurationLimitIsEnforced;
 			durationLimit.Limit = dayLimits.DurationLimit;
-			// Shows the day as "today" style (with time used) whenever any time was logged on it,
-			// not only for the current date.
-			durationLimit.IsToday = used != TimeSpan.Zero || date.StartLocal == DateTime.Today;
+			// Only the current date shows in the "today" style, with time used and time left.
+			durationLimit.IsToday = date.StartLocal == DateTime.Today;
 			durationLimit.Used = used;
 
 			sessionEnabled.Checked = dayLimits.SessionLimitIsEnforced;

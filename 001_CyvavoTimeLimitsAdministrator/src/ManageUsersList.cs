@@ -39,7 +39,7 @@ namespace Cyvavo.TimeLimits.Administrator {
                 if (g.Items.Count == 0) {
                     accountList.Items.Add(new ListViewItem {
                         Text = "     None",
-                        Font = new Font(Font, FontStyle.Italic),
+                        Font = italicFont ?? (italicFont = new Font(Font, FontStyle.Italic)),
                         ForeColor = SystemColors.ControlDarkDark,
                         Group = g
                     });
@@ -51,10 +51,17 @@ namespace Cyvavo.TimeLimits.Administrator {
 
         public bool HasAtLeastOneLimitedAccount { get; private set; }
 
+        // Made once for the "None" rows and disposed with the control.
+        private Font italicFont;
+
         protected override void Dispose(bool disposing) {
             if (disposing && components != null)
             {
                 components.Dispose();
+            }
+            if (disposing && italicFont != null)
+            {
+                italicFont.Dispose();
             }
             base.Dispose(disposing);
         }

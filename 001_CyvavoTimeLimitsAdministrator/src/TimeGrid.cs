@@ -82,6 +82,11 @@ namespace Cyvavo.TimeLimits.Administrator
                 this.gridPen.Dispose();
                 this.gridPen = null;
             }
+            if (disposing && this.allowCursor != null)
+            {
+                this.allowCursor.Dispose();
+                this.blockCursor.Dispose();
+            }
             base.Dispose(disposing);
         }
 
@@ -561,7 +566,7 @@ namespace Cyvavo.TimeLimits.Administrator
                     Point hourPoint = new Point((this.hourLength + gridLineWidth) * i, 0);
                     DateTime hourTime = DateTime.Today + TimeSpan.FromHours(i);
                     string hourLabel = hourTime.ToString(hourPattern);
-                    e.Graphics.DrawString(hourLabel, this.Font, Brushes.Black, hourPoint, horizCenterVertNear);
+                    e.Graphics.DrawString(hourLabel, this.Font, solidBrushes[this.textColor], hourPoint, horizCenterVertNear);
                 }
                 e.Graphics.Restore(state);
 
@@ -577,7 +582,7 @@ namespace Cyvavo.TimeLimits.Administrator
                 foreach (var kvp in phases)
                 {
                     Point hourPoint = new Point((this.hourLength + gridLineWidth) * kvp.Key, 0);
-                    e.Graphics.DrawString(kvp.Value, this.Font, Brushes.Black, hourPoint, horizCenterVertNear);
+                    e.Graphics.DrawString(kvp.Value, this.Font, solidBrushes[this.textColor], hourPoint, horizCenterVertNear);
                 }
                 e.Graphics.Restore(state);
 
@@ -629,7 +634,7 @@ namespace Cyvavo.TimeLimits.Administrator
                 e.Graphics.Restore(state);
 
                 if (!this.Enabled)
-                    e.Graphics.FillRectangle(new SolidBrush(Color.FromArgb(180, this.BackColor)), e.ClipRectangle);
+                    e.Graphics.FillRectangle(solidBrushes[Color.FromArgb(180, this.BackColor)], e.ClipRectangle);
 
                 // Layout children
                 for (int i = 0; i < this.rows.Count; i++)

@@ -53,9 +53,9 @@ namespace Cyvavo.TimeLimits.Administrator
 
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // On the UI thread, progress 0 clears the data set and suspends binding before rows
-            // are added from this worker thread.
-            worker.ReportProgress(0); // Reset
+            // Progress 0 runs on the UI thread, and is waited for, so it clears the data set and
+            // suspends binding before rows are added from this worker thread.
+            Invoke(new MethodInvoker(delegate { Worker_ProgressChanged(worker, new ProgressChangedEventArgs(0, null)); })); // Reset
             using (EventLog log = new EventLog(
                 "Application", Environment.MachineName))
             {
@@ -153,6 +153,16 @@ namespace Cyvavo.TimeLimits.Administrator
             else
             {
                 progressBar.Value = e.ProgressPercentage;
+            }
+        }
+
+        private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            // A failed read of the event log still ends the progress view, then says why.
+            if (e.Error != null)
+            {
+                Worker_ProgressChanged(worker, new ProgressChangedEventArgs(100, null));
+                MessageBox.Show(e.Error.Message, ParentForm.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
             }
         }
 
@@ -337,6 +347,7 @@ namespace Cyvavo.TimeLimits.Administrator
             this.worker.WorkerReportsProgress = true;
             this.worker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.Worker_DoWork);
             this.worker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.Worker_ProgressChanged);
+            this.worker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.Worker_RunWorkerCompleted);
             // 
             // contentPanel
             // 
