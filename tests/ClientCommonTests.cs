@@ -133,6 +133,8 @@ namespace Cyvavo.TimeLimits.Tests
 				var note = summary.Controls[0].Controls[1];
 				Assert.Equal("You have 1h 15m left and have used 45m today.", note.Text);
 				Assert.True(summary.RectangleToScreen(summary.ClientRectangle).Contains(note.RectangleToScreen(note.ClientRectangle)));
+				calendar.Draw(state, KidAccount, At(16, 10), 15, true);
+				Assert.True(summary.IsDisposed);
 
 				var zed = (ZedGraph.ZedGraphControl)typeof(HistoryChart).GetField("zed", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chart);
 				var days = zed.MasterPane.PaneList[0].CurveList[0].Points;

@@ -253,6 +253,9 @@ namespace Cyvavo.TimeLimits.ClientCommon
             // Layout is suspended while the table is emptied and refilled, then resumed once at
             // the end.
             calendar.SuspendLayout();
+            // The old cells are disposed as they are removed, with their child labels and fonts.
+            for (int i = calendar.Controls.Count - 1; i >= 0; i--)
+                calendar.Controls[i].Dispose();
             calendar.Controls.Clear();
             // The rows are the header, the summary, one row per report day, and one more when
             // ShowEveryDayRow is true. For example, 7 days with that row shown gives 7 + 2 + 1 =
@@ -473,6 +476,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
             // This reads this.Parent.Font, so Draw must only be called once the control has a
             // parent; otherwise it throws.
             icon.Font = new Font(FontMapper.Current.DefaultFontAppearance.Name, this.Parent.Font.Size);
+            icon.Disposed += delegate { icon.Font.Dispose(); };
             Label text = new Label() { Text = note, AutoSize = true };
             // The left margin of 20 indents each note under the summary.
             panel.Margin = new Padding(20, 2, 2, 2);

@@ -166,8 +166,8 @@ namespace Cyvavo.TimeLimits.ClientCommon
 				                  TimeSpan.FromMinutes(1));
 			}
 
-			// Zero shows as "0" minutes rather than an empty string.
-			if (value == TimeSpan.Zero)
+			// Zero, or less than a second, shows as "0" minutes rather than an empty string.
+			if (value < TimeSpan.FromSeconds(1))
 				return string.Format(Minute, 0);
 
 			// Casts truncate; e.g. 1 day 2 h 5 min with ConvertDaysToHours gives hours 26, minutes
