@@ -64,6 +64,54 @@ namespace Cyvavo.TimeLimits.Tests
 			Assert.DoesNotContain("again on", message);
 		}
 
+		class NoWindows : IWindowsController
+		{
+			public void LogOff() { }
+			public void SwitchUser() { }
+		}
+
+		[Fact]
+		public void OutOfTimeNoticeShownAgainIsRefreshedOnItsOwnThread()
+		{
+			var report = new QuickReportData(ChildState(20, false, new TimeRange(Now.AddMinutes(-20), Now)));
+			var messenger = new CriticalMessenger(new NoWindows(), () => report);
+			try
+			{
+				messenger.ShowOutOfTime();
+				messenger.ShowOutOfTime(); // at once, before the notice's thread has made it
+
+				var field = typeof(CriticalMessenger).GetField("outOfTime", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+				var until = DateTime.UtcNow.AddSeconds(10);
+				OutOfTime notice;
+				while (((notice = (OutOfTime)field.GetValue(messenger)) == null || !notice.InvokeRequired) && DateTime.UtcNow < until)
+					System.Threading.Thread.Sleep(50);
+				report = new QuickReportData(ChildState(5, false, new TimeRange(Now.AddMinutes(-5), Now)));
+				Control.CheckForIllegalCrossThreadCalls = true;
+				messenger.ShowOutOfTime();
+				var message = notice.Controls.Find("outOfTimeMessage", true)[0].Text;
+				Assert.Contains("Ask a parent", message);
+			}
+			finally
+			{
+				Control.CheckForIllegalCrossThreadCalls = false;
+				messenger.Dispose();
+			}
+		}
+
+		[Fact]
+		public void TutorialShowsWithinItsBoundsAndNotOnceClosed()
+		{
+			var tutorial = new Tutorial(new MemoryPersister<ChildOptions> { Value = new ChildOptions() });
+			tutorial.ShowOrHideAsNecessary(TimeSpan.FromMinutes(30));
+			Assert.True(tutorial.Visible);
+			tutorial.ShowOrHideAsNecessary(TimeSpan.FromMinutes(4));
+			Assert.False(tutorial.Visible);
+			tutorial.ShowOrHideAsNecessary(TimeSpan.FromMinutes(30));
+			tutorial.Close();
+			tutorial.ShowOrHideAsNecessary(TimeSpan.FromMinutes(29));
+			Assert.True(tutorial.IsDisposed);
+		}
+
 		[Fact]
 		public void CountdownWarnsAtEachThreshold()
 		{

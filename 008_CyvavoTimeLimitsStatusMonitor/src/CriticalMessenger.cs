@@ -71,9 +71,15 @@ namespace Cyvavo.TimeLimits.StatusMonitor
             }
             else
             {
-                // Later calls reuse the open notice: refresh its figures and bring the desktop
-                // forward again.
-                outOfTime.UpdateQuickReport(reportFactory());
+                // Later calls reuse the open notice: refresh its figures on the thread that owns
+                // it, once that thread has made its window (until then it fills them itself), and
+                // bring the desktop forward again.
+                OutOfTime notice = outOfTime;
+                if (notice != null && notice.InvokeRequired)
+                {
+                    QuickReportData report = reportFactory();
+                    notice.Invoke(new MethodInvoker(delegate { notice.UpdateQuickReport(report); }));
+                }
                 alternateDesktop.SwitchTo();
             }
 		}

@@ -73,8 +73,8 @@ namespace Cyvavo.TimeLimits.StatusMonitor
         }
 
         /// <summary>
-        /// Today's remaining time is worth showing only when it is at least as tight as the current
-        /// cut-off.
+        /// Today's remaining time is shown when the current cut-off comes no later, so an earlier
+        /// cut-off (a sitting, blocked hours) shows beside it; a cut-off past it, or none, hides it.
         /// </summary>
         public bool IsLeftTodayRelevant { get { return LeftRightNow <= LeftToday; } }
         /// <summary>

@@ -27,8 +27,8 @@ public class Tutorial : Form, ITutorial {
 	public Tutorial() : this(new ChildOptionsPersister()) {}
 
 	public void ShowOrHideAsNecessary(TimeSpan timeLeft) {
-		if (this.Disposing) {
-			return; // The form may have been disposed by the call to Show() or  Hide()
+		if (this.Disposing || this.IsDisposed) {
+			return; // The form may have been disposed by the call to Show() or  Hide(), or closed
 		}
 		// Options are reopened on every call, so a HideTutorial saved elsewhere takes effect at
 		// the next update.
