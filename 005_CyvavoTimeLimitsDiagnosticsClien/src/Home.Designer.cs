@@ -58,7 +58,7 @@ namespace Cyvavo.TimeLimits.DiagnosticsClient
             this.status.BackColor = System.Drawing.SystemColors.ControlLight;
             this.status.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
             this.status.ForeColor = System.Drawing.Color.Black;
-            this.status.MaximumSize = new System.Drawing.Size(500, 2);
+            this.status.MaximumSize = new System.Drawing.Size(500, 0);
             this.status.MinimumSize = new System.Drawing.Size(500, 150);
             this.status.Name = "status";
             // 

@@ -48,7 +48,8 @@ namespace Cyvavo.TimeLimits.DiagnosticsClient
         /// </summary>
         void Background_DoWork(object sender, DoWorkEventArgs e)
         {            
-            ErrorReport report = errorServices.CreateErrorReport(30, emailTextBox.Text, commentTextBox.Text);
+            string[] texts = (string[])e.Argument;
+            ErrorReport report = errorServices.CreateErrorReport(30, texts[0], texts[1]);
             worker.ReportProgress(0, DialogState.Sending);
             if (SubmitReportViaInternet(report))
                 worker.ReportProgress(0, DialogState.Sent);
@@ -66,9 +67,10 @@ namespace Cyvavo.TimeLimits.DiagnosticsClient
             if (emailPattern.IsMatch(emailTextBox.Text))
             {
                 // Setting this state disables Send before the worker starts, so a second click
-                // cannot call RunWorkerAsync while the worker is busy.
+                // cannot call RunWorkerAsync while the worker is busy. The worker gets the texts
+                // read here, on the UI thread.
                 SetDialogState(DialogState.CreatingReport);
-                worker.RunWorkerAsync();
+                worker.RunWorkerAsync(new string[] { emailTextBox.Text, commentTextBox.Text });
             }
             else
                 MessageBox.Show(Properties.Resources.InvalidEmailAddress, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
