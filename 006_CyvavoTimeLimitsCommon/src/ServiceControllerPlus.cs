@@ -76,19 +76,21 @@ namespace Cyvavo.TimeLimits.Common
 
         /// <summary>
         /// Delayed automatic start exists only from OS major version 6 onward. sc is launched
-        /// without waiting, so failures are not seen here.
+        /// without waiting, so failures are not seen here; only its process handle is released.
         /// </summary>
         public void DelayAutomaticStartIfVistaOrHigher()
         {
             if (Environment.OSVersion.Version.Major >= 6)
             {
                 var quotedName = (ServiceName ?? string.Empty).Replace("\"", "\\\"");
-                Process.Start(new ProcessStartInfo
+                using (Process.Start(new ProcessStartInfo
                 {
                     FileName = "sc",
                     Arguments = string.Format("config \"{0}\" start= delayed-auto", quotedName),
                     WindowStyle = ProcessWindowStyle.Hidden
-                });
+                }))
+                {
+                }
             }
         }
 
