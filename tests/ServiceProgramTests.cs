@@ -95,6 +95,7 @@ namespace Cyvavo.TimeLimits.Tests
 				Assert.NotNull(state.FirstUseOn);
 				Type("stop", "stopped");
 			}
+			scm.WaitForExit();
 		}
 	}
 }
