@@ -88,13 +88,13 @@ namespace Cyvavo.TimeLimits.Common
 
 		public static bool operator ==(Account x, Account y)
 		{
-			bool flag = object.ReferenceEquals(x, null);
-			bool flag2 = object.ReferenceEquals(y, null);
-			if (flag && flag2)
+			bool xIsNull = object.ReferenceEquals(x, null);
+			bool yIsNull = object.ReferenceEquals(y, null);
+			if (xIsNull && yIsNull)
 			{
 				return true;
 			}
-			if (flag ^ flag2)
+			if (xIsNull ^ yIsNull)
 			{
 				return false;
 			}

@@ -95,16 +95,9 @@ namespace Cyvavo.TimeLimits.Common
 
 		public AccountDictionary GetAccountsViaWMI()
 		{
-			String administratorsGroupName = null;
-			String standardUsersGroupName = null;
-			String guestsGroupName = null;
-
-			if (administratorsGroupName == null)
-				administratorsGroupName = GetGroupNameFromSid(new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null));
-			if (standardUsersGroupName == null)
-				standardUsersGroupName = GetGroupNameFromSid(new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null));
-			if (guestsGroupName == null)
-				guestsGroupName = GetGroupNameFromSid(new SecurityIdentifier(WellKnownSidType.BuiltinGuestsSid, null));
+			String administratorsGroupName = GetGroupNameFromSid(new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null));
+			String standardUsersGroupName = GetGroupNameFromSid(new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null));
+			String guestsGroupName = GetGroupNameFromSid(new SecurityIdentifier(WellKnownSidType.BuiltinGuestsSid, null));
 
 			var accounts = new AccountDictionary ();
 			// Administrators are queried first, and later groups skip SIDs already added, so an
@@ -137,7 +130,7 @@ namespace Cyvavo.TimeLimits.Common
 
 							// SIDType 1 is a user SID and AccountType 512 is a normal account;
 							// only local, enabled accounts whose status is OK are accepted.
-							var isProgramAccount = (byte)account["SIDType"] == 1;   // 1 is SidTypeUser
+							var isUserSid = (byte)account["SIDType"] == 1;   // 1 is SidTypeUser
 							var isUserAccount = (uint)account["AccountType"] == 512;
 							var isLocalAccount = (bool)account["LocalAccount"];
 							var isDisabled = (bool)account["Disabled"];
@@ -148,7 +141,7 @@ namespace Cyvavo.TimeLimits.Common
 								fullName = shortName;
 
 							var isUnusualAccount = IsUnusualAccount(hasAdministrativePrivileges, shortName, securityId);
-							if (!accounts.Contains(securityId) && !isDisabled && isProgramAccount && isUserAccount && isLocalAccount && isOperational && !isUnusualAccount)
+							if (!accounts.Contains(securityId) && !isDisabled && isUserSid && isUserAccount && isLocalAccount && isOperational && !isUnusualAccount)
 							{
 								accounts.Add (new Account (securityId, fullName, hasAdministrativePrivileges));
 							}
@@ -175,8 +168,7 @@ namespace Cyvavo.TimeLimits.Common
 		{
 			shortName = shortName == null ? string.Empty : shortName.Trim().ToLower();
 
-			var shouldIgnoreAccountNameContents = (shortName.Contains ("asp.net") || shortName.Contains ("aspnet") || shortName.Contains ("networkservice") || shortName.Contains ("sqlserver") || shortName.Contains ("mssql") || shortName.Contains ("homegroupuser$") || shortName.Equals ("sonos") || shortName.Contains ("logmeinremoteuser") || shortName.Contains ("vmware_user") || shortName.Contains ("iusr_"));
-			return shouldIgnoreAccountNameContents;
+			return (shortName.Contains ("asp.net") || shortName.Contains ("aspnet") || shortName.Contains ("networkservice") || shortName.Contains ("sqlserver") || shortName.Contains ("mssql") || shortName.Contains ("homegroupuser$") || shortName.Equals ("sonos") || shortName.Contains ("logmeinremoteuser") || shortName.Contains ("vmware_user") || shortName.Contains ("iusr_"));
 		}
 
 		/// <summary>

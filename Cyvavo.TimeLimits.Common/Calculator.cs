@@ -18,9 +18,7 @@ namespace Cyvavo.TimeLimits.Common
         /// </summary>
         public static DayOfWeek PriorDayOfWeek(DayOfWeek d)
         {
-            var today = (int)d;
-            var prior = (today + 7 - 1) % 7;
-            return (DayOfWeek)prior;
+            return (DayOfWeek)(((int)d + 7 - 1) % 7);
         }
 
         /// <summary>
@@ -34,26 +32,26 @@ namespace Cyvavo.TimeLimits.Common
                 throw new ArgumentOutOfRangeException("local", "Must be local time.");
             }
 
-            var zero = new List<DateTime>();
+            var universalTimes = new List<DateTime>();
             var localUniversal = local.ToUniversalTime();
 
             // A round trip that does not return the same local time means the local time does not
             // exist, and the empty array is returned.
             if (localUniversal.ToLocalTime() == local)
             {
-                zero.Add(localUniversal);
+                universalTimes.Add(localUniversal);
 
                 // The instant one hour earlier can map to the same local time when the clocks
                 // repeat an hour; it is inserted first so the array stays in ascending order.
-                var utcPlusOne = localUniversal.AddHours(-1);
-                if (utcPlusOne.ToLocalTime() == local)
+                var hourEarlier = localUniversal.AddHours(-1);
+                if (hourEarlier.ToLocalTime() == local)
                 {
-                    zero.Insert(0, utcPlusOne);
+                    universalTimes.Insert(0, hourEarlier);
                 }
             }
 
             // Be ambivalent about local-to-utc conversions, there might be two possible values. Case 1461735.
-            return zero.ToArray();
+            return universalTimes.ToArray();
         }
 
         /// <summary>
@@ -80,19 +78,19 @@ namespace Cyvavo.TimeLimits.Common
             // The date is taken after rounding up to local midnight, so a sign-in part way through
             // a day is counted from the next day.
             var date = (Date)signInUtc.ToLocalTime();
-            int seven_plus_one = 0;
+            int normalDays = 0;
 
             while (true)
             {
                 if (calendar.ContainsKey(date))
                 {
                     // An override on this day restarts the count of normal days
-                    seven_plus_one = 0;
+                    normalDays = 0;
                 }
                 else
                 {
                     // this day is normal: not an override
-                    if (++seven_plus_one == 7)
+                    if (++normalDays == 7)
                     {
                         return date; // seven consecutive normal days found
                     }
@@ -251,8 +249,7 @@ namespace Cyvavo.TimeLimits.Common
             // exactly one session length remains.
             if (availableOne < TimeSpan.Zero)
             {
-                var newTestRange = inverseLog.FindCumulativeUsage(availableOne.Duration());
-                var newStart = newTestRange.Value;
+                var newStart = inverseLog.FindCumulativeUsage(availableOne.Duration()).Value;
                 inverseLog.Filter(new TimeRange(newStart, DateTime.MaxValue), true);
             }
             else
@@ -311,7 +308,7 @@ namespace Cyvavo.TimeLimits.Common
                 throw new ArgumentNullException();
             }
 
-            var clone = range.Start;
+            var time = range.Start;
             UsageLog accountUsage = state.History.Find(account);
             UsageLog forecast = accountUsage != null ? accountUsage.Clone() : new UsageLog(account);
 
@@ -319,15 +316,15 @@ namespace Cyvavo.TimeLimits.Common
             state.History.Remove(accountUsage);
             state.History.Add(forecast);
 
-            while (clone < range.End)
+            while (time < range.End)
             {
-                TimeSpan offset = UntilDisconnectAssumeLicensed(state, account, clone);
+                TimeSpan offset = UntilDisconnectAssumeLicensed(state, account, time);
 
                 // MaxValue means unlimited, so the rest of the range is filled as usable and the
                 // loop stops.
                 if (offset == TimeSpan.MaxValue)
                 {
-                    forecast.Add(clone, DateTime.MaxValue);
+                    forecast.Add(time, DateTime.MaxValue);
                     break;
                 }
 
@@ -338,14 +335,14 @@ namespace Cyvavo.TimeLimits.Common
 
                 if (offset > TimeSpan.Zero)
                 {
-                    var next = clone.Add(offset);
-                    forecast.Add(clone, next);
-                    clone = next;
+                    var next = time.Add(offset);
+                    forecast.Add(time, next);
+                    time = next;
                 }
                 else
                 {
                     // For a blocked period, skip ahead to when it ends without adding usage.
-                    clone += offset.Duration();
+                    time += offset.Duration();
                 }
             }
 
@@ -551,8 +548,8 @@ namespace Cyvavo.TimeLimits.Common
             var untilAccumulator = new CountdownAccumulator(signInUtc, lastDateToSearchInclusive);
             TimeSpan? untilEarliest = null;
 
-            var last24HoursUsage = state.History.Find(securityId, new UsageLog(securityId));
-            var inverseLog = last24HoursUsage.Clone();
+            var accountUsage = state.History.Find(securityId, new UsageLog(securityId));
+            var scratchLog = accountUsage.Clone();
 
             // Works day by day from sign-in. Each day's allowed time is added to a scratch log so
             // the next day's week and session checks see it, until the accumulator produces a
@@ -562,12 +559,12 @@ namespace Cyvavo.TimeLimits.Common
                 var limitsByDate = limits.GetLimitsByDate((Date)signInUtc.ToLocalTime());
 
                 var weekHours = limits.WeekHoursIsEnforced && limitsByDate.WeekHoursIsEnforced ? limits.WeekHours : Int32.MaxValue;
-                var until = UntilDisconnectIntraDay(signInUtc, limitsByDate, inverseLog, weekHours, state.GlobalOptions.WeekStartsOn);
+                var until = UntilDisconnectIntraDay(signInUtc, limitsByDate, scratchLog, weekHours, state.GlobalOptions.WeekStartsOn);
                 untilEarliest = untilAccumulator.Add(until);
 
                 if (until > TimeSpan.Zero)
                 {
-                    inverseLog.Add(signInUtc, signInUtc + until);
+                    scratchLog.Add(signInUtc, signInUtc + until);
                 }
 
                 // Later days start at local midnight.
@@ -578,14 +575,14 @@ namespace Cyvavo.TimeLimits.Common
             return untilEarliest.Value;
         }
 
-        public TimeSpan UntilDisconnect(ServiceState state, SecurityIdentifier securityID, DateTime signInUtc)
+        public TimeSpan UntilDisconnect(ServiceState state, SecurityIdentifier securityId, DateTime signInUtc)
         {
-            return UntilDisconnect(state, securityID, signInUtc, false);
+            return UntilDisconnect(state, securityId, signInUtc, false);
         }
 
-        public TimeSpan UntilDisconnectAssumeLicensed(ServiceState state/*not null*/, SecurityIdentifier securityID, DateTime signInUtc)
+        public TimeSpan UntilDisconnectAssumeLicensed(ServiceState state/*not null*/, SecurityIdentifier securityId, DateTime signInUtc)
         {
-            return UntilDisconnect(state, securityID, signInUtc, true);
+            return UntilDisconnect(state, securityId, signInUtc, true);
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace Cyvavo.TimeLimits.Common
 
         public override bool Equals(object otherObject)
         {
-            return otherObject is DurationLimit && (this == (DurationLimit)otherObject);
+            return otherObject is DurationLimit other && this == other;
         }
 
         public static bool operator ==(DurationLimit a, DurationLimit b)

@@ -81,9 +81,8 @@ namespace Cyvavo.TimeLimits.Common
 		/// <returns>True if the object is a HalfHour with the same index.</returns>
 		public override bool Equals (object otherObject)
 		{
-			if (otherObject is HalfHour)
+			if (otherObject is HalfHour other)
 			{
-				var other = (HalfHour) otherObject;
 				return this .index == other.index;
 			}
 

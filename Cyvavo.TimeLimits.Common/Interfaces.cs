@@ -8,7 +8,7 @@ namespace Cyvavo.TimeLimits.Common
 	/// </summary>
 	public interface ICalculator
 	{
-		TimeSpan UntilDisconnect(ServiceState state, SecurityIdentifier securityID, DateTime signInUtc);
+		TimeSpan UntilDisconnect(ServiceState state, SecurityIdentifier securityId, DateTime signInUtc);
 	}
 
 	/// <summary>

@@ -56,9 +56,7 @@ namespace Cyvavo.TimeLimits.Common
 			}
 			catch (System.ComponentModel.Win32Exception)
 			{
-				var waitForChangeToPropagate = true;
-
-				if (ChangeOverflowToOverwriteAsNeeded(waitForChangeToPropagate))
+				if (ChangeOverflowToOverwriteAsNeeded(waitForChangeToPropagate: true))
 					WriteTraceMessage(messageType, message, args);
 				else
 					throw;

@@ -24,11 +24,11 @@ namespace Cyvavo.TimeLimits.Common
 		public SessionLimit(int lengthMinutes, int breakMinutes)
 		{
 			// Both values must be 1 to 1440 minutes, which is at most one day.
-			if (lengthMinutes > 1440 || lengthMinutes <= 0)
+			if (lengthMinutes > MaximumLengthMinutes || lengthMinutes <= 0)
 			{
 				throw new ArgumentOutOfRangeException();
 			}
-			if (breakMinutes > 1440 || breakMinutes <= 0)
+			if (breakMinutes > MaximumBreakMinutes || breakMinutes <= 0)
 			{
 				throw new ArgumentOutOfRangeException();
 			}
@@ -36,7 +36,7 @@ namespace Cyvavo.TimeLimits.Common
 			breakUnsafe = breakMinutes;
 		}
 
-		public static SessionLimit Recommended => new SessionLimit(60, 15);
+		public static SessionLimit Recommended => new SessionLimit(RecommendedLength, RecommendedBreak);
 
 		public int BreakMinutes
 		{
@@ -44,7 +44,7 @@ namespace Cyvavo.TimeLimits.Common
 			{
 				if (breakUnsafe == 0)
 				{
-					return 15;
+					return RecommendedBreak;
 				}
 				return breakUnsafe;
 			}
@@ -56,7 +56,7 @@ namespace Cyvavo.TimeLimits.Common
 			{
 				if (lengthUnsafe == 0)
 				{
-					return 60;
+					return RecommendedLength;
 				}
 				return lengthUnsafe;
 			}

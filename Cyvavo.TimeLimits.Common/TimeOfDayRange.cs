@@ -56,7 +56,7 @@ namespace Cyvavo.TimeLimits.Common {
         }
 
         public override bool Equals( object obj ) {
-            return obj is TimeOfDayRange && this == (TimeOfDayRange)obj;
+            return obj is TimeOfDayRange other && this == other;
         }
 
         public static bool operator ==( TimeOfDayRange a, TimeOfDayRange b ) {

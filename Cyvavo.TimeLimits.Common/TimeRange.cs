@@ -231,14 +231,14 @@ namespace Cyvavo.TimeLimits.Common
 
 		public TimeRange? Intersection(TimeRange other)
 		{
-			DateTime dateTime = ((start > other.start) ? start : other.start);
-			DateTime dateTime2 = ((end < other.end) ? end : other.end);
+			DateTime laterStart = ((start > other.start) ? start : other.start);
+			DateTime earlierEnd = ((end < other.end) ? end : other.end);
 			// Equal bounds give a zero-length range, not null.
-			if (!(dateTime <= dateTime2))
+			if (!(laterStart <= earlierEnd))
 			{
 				return null;
 			}
-			return new TimeRange(dateTime, dateTime2);
+			return new TimeRange(laterStart, earlierEnd);
 		}
 
 		public TimeRange? Union(TimeRange other)
@@ -252,8 +252,7 @@ namespace Cyvavo.TimeLimits.Common
 
 		public override int GetHashCode()
 		{
-			DateTime dateTime = start;
-			return dateTime.GetHashCode() ^ end.GetHashCode();
+			return start.GetHashCode() ^ end.GetHashCode();
 		}
 
 		public override string ToString()

@@ -21,7 +21,7 @@ namespace Cyvavo.TimeLimits.Common
 			if (securityId == null)
 				throw new ArgumentNullException ();
 
-			securityIdSerializable = (SecurityIdSerializable)securityId;
+			securityIdSerializable = securityId;
 			sessions = new SortedList<DateTime, TimeRange> ();
 		}
 
@@ -65,21 +65,21 @@ namespace Cyvavo.TimeLimits.Common
 		/// </summary>
 		public void Invert ()
 		{
-			var previous = new List<DateTime> ();
-			previous .Add (DateTime .MinValue);
+			var boundaries = new List<DateTime> ();
+			boundaries .Add (DateTime .MinValue);
 
 			foreach (var item in sessions .Values)
 			{
-				previous .Add (item .Start);
-				previous .Add (item .End);
+				boundaries .Add (item .Start);
+				boundaries .Add (item .End);
 			}
 
-			previous .Add (DateTime .MaxValue);
+			boundaries .Add (DateTime .MaxValue);
 			sessions .Clear ();
 
-			for (int i = 0; i < previous .Count; i += 2)
+			for (int i = 0; i < boundaries .Count; i += 2)
 			{
-				var range = new TimeRange (previous [i], previous [i + 1]);
+				var range = new TimeRange (boundaries [i], boundaries [i + 1]);
 				// Drops the zero-length gaps left where ranges touch or a range starts at
 				// MinValue.
 				if (range .Duration != TimeSpan .Zero)
@@ -123,8 +123,7 @@ namespace Cyvavo.TimeLimits.Common
 
 				if (removeEmptyRanges)
 				{
-					var clippedRange = clipped.Value;
-					if (clippedRange .Duration == TimeSpan .Zero)
+					if (clipped .Value .Duration == TimeSpan .Zero)
 						continue;
 				}
 

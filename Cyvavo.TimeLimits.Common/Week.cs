@@ -90,7 +90,7 @@ namespace Cyvavo.TimeLimits.Common
 			while (i <= DayOfWeek.Saturday)
 			{
 				yield return new KeyValuePair<DayOfWeek, T>(i, this[i]);
-				i = (DayOfWeek)(1 + (int)i);
+				i++;
 			}
 		}
 

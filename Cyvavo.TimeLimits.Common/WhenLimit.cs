@@ -15,7 +15,7 @@ namespace Cyvavo.TimeLimits.Common
 
         public WhenLimit(WhenLimitStatus defaultValue)
         {
-            status = new WhenLimitStatus[48];
+            status = new WhenLimitStatus[HalfHour.HalfHoursInDay];
             
             HalfHour.ForEach(halfHour =>
                 status[halfHour.Index] = defaultValue);
@@ -111,7 +111,7 @@ namespace Cyvavo.TimeLimits.Common
                 throw new ArgumentOutOfRangeException("timeOfDay");
 
             int first = new HalfHour(onOrAfter).Index;
-            for (int i = first; i <= 47; i++)
+            for (int i = first; i <= HalfHour.MaxHalfHourIndex; i++)
             {
                 if (status[i] == statusToFind)
                 {
@@ -228,7 +228,7 @@ namespace Cyvavo.TimeLimits.Common
 
         public IEnumerator<KeyValuePair<HalfHour, WhenLimitStatus>> GetEnumerator()
         {
-            for (int i = 0; i <= 47; i++)
+            for (int i = 0; i <= HalfHour.MaxHalfHourIndex; i++)
             {
                 HalfHour h = new HalfHour(i);
                 yield return new KeyValuePair<HalfHour, WhenLimitStatus>(h, this[h]);
