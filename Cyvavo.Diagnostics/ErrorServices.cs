@@ -60,7 +60,7 @@ namespace Cyvavo.Diagnostics {
                     report.EventLog.AddEventLogRow ("System", evt.Entry.Source, evt.Entry.TimeGenerated, 0, evt.Entry.InstanceId, evt.Entry.EntryType.ToString (), rx.Replace (evt.Entry.Message, ""));
             }
 
-            DateTime? mostRecent = null;
+            DateTime? firstEventUtc = null;
 
             foreach (EventLogDetail evt in GetEvents("Application", start)) {
                 if (evt.IsTimeInRange)
@@ -69,11 +69,10 @@ namespace Cyvavo.Diagnostics {
                 if (evt.Entry.Source.ToLower () == "timesupkidz") {
                     DateTime timeGenerated = evt.Entry.TimeGenerated.ToUniversalTime ();
 
-                    // Keeps the earliest TimesUpKidz entry seen, not the latest, and it is stored
-                    // in UTC. It scans every Application entry, including those before the report
-                    // window.
-                    if (mostRecent == null || timeGenerated < mostRecent)
-                        mostRecent = timeGenerated;
+                    // Keeps the earliest TimesUpKidz entry seen, in UTC. It scans every
+                    // Application entry, including those before the report window.
+                    if (firstEventUtc == null || timeGenerated < firstEventUtc)
+                        firstEventUtc = timeGenerated;
                 }
             }
 
@@ -87,7 +86,7 @@ namespace Cyvavo.Diagnostics {
             report.Overview.AddOverviewRow ("Services Timeout", GetServicesTimeoutMilliseconds().ToString ("n0"));
             report.Overview.AddOverviewRow ("TimesUpKidz Service Status", status ?? "Unknown");
             report.Overview.AddOverviewRow ("TimesUpKidz Service StartMode", startMode ?? "Unknown");
-            report.Overview.AddOverviewRow ("TimesUpKidz First Event", mostRecent == null ? "Not found" : mostRecent.Value.ToString (@"yyyy'-'MM'-'dd HH':'mm':'ss.fff"));
+            report.Overview.AddOverviewRow ("TimesUpKidz First Event", firstEventUtc == null ? "Not found" : firstEventUtc.Value.ToString (@"yyyy'-'MM'-'dd HH':'mm':'ss.fff"));
 
             string path = "";
 
@@ -116,11 +115,11 @@ namespace Cyvavo.Diagnostics {
         }
 
         public string GetExecutablePath() {
-            var assembyLocation = Path.Combine (Environment.CurrentDirectory, "TimesUpKidz.exe");
+            var executablePath = Path.Combine (Environment.CurrentDirectory, "TimesUpKidz.exe");
 
             // The fallback path is not checked, so a missing file shows up as the Version
             // exception.
-            if (!File.Exists (assembyLocation)) assembyLocation = Path.Combine (
+            if (!File.Exists (executablePath)) executablePath = Path.Combine (
                 Path.Combine (
                     Path.Combine (
                         Environment.GetFolderPath (Environment.SpecialFolder.ProgramFiles),
@@ -128,7 +127,7 @@ namespace Cyvavo.Diagnostics {
                     "TimesUpKidz"),
                 "TimesUpKidz.exe");
 
-            return assembyLocation;
+            return executablePath;
         }
 
         public void SerializeDataSet(DataSet report, Stream stream) {
@@ -178,7 +177,7 @@ namespace Cyvavo.Diagnostics {
         public static string RemoveInvalidXmlCharacters(string input) {
             if (input == null) return null;
 
-            string validXmlChars = Regex.Replace (
+            return Regex.Replace (
                 input,
                 @"[^" +
                     @"\u0009" +          // Tab
@@ -188,8 +187,6 @@ namespace Cyvavo.Diagnostics {
                     @"\uE000-\uFFFD" +   // Private use area through Specials, excluding the last two chars
                  @"]",
                 "");
-
-            return validXmlChars;
         }
 
         public static void RemoveInvalidXmlCharacters(DataSet dataSet) {
