@@ -26,7 +26,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
         /// zero and 1440, a full day, as unlimited. The same list is passed to TimeLeftMenu.
         /// </summary>
         public static readonly int[] DailyLimitDefault = { 0, 5, 10, 15, 20, 30, 45, 60, 75, 90, 105, 120, 150, 180, 210, 240, 300, 360, 1440 };
-        private static Color HighlightBackground = Color.FromArgb((int)0xf9, (int)0x95, (int)0x2b);
+        private static Color HighlightBackground = Color.FromArgb(0xf9, 0x95, 0x2b);
         private static Color HighlightForeground = Color.MidnightBlue;
         private static Color LinkBackground = Color.Transparent;
         private static Color LinkForeground = SystemColors.ControlText;
@@ -277,38 +277,38 @@ namespace Cyvavo.TimeLimits.ClientCommon
                 {
                     CellType cell = GetCellContent(column, row, report.Count,
                         report.ShowSessionLimitColumn(), report.ShowWeekLimitColumn());
-                    ReportRow rrow = null;
+                    ReportRow reportRow = null;
                     switch (cell)
                     {
                         case CellType.Date:
-                            rrow = report[DataRowIndexFromTableRowIndex(row)];
-                            DelimitedLinkLabel datelabel = StandardLinkLabel();
-                            datelabel.Text = string.Format("|{0}, {1}{2}|",
-                                DayOfWeekFormatter.AbbreviatedDayName(rrow.Date.StartLocal),
-                                rrow.Date.StartLocal.ToString("MMM d"),
-                                rrow.IsOneDayOverride ? " *" : string.Empty);
+                            reportRow = report[DataRowIndexFromTableRowIndex(row)];
+                            DelimitedLinkLabel dateLabel = StandardLinkLabel();
+                            dateLabel.Text = string.Format("|{0}, {1}{2}|",
+                                DayOfWeekFormatter.AbbreviatedDayName(reportRow.Date.StartLocal),
+                                reportRow.Date.StartLocal.ToString("MMM d"),
+                                reportRow.IsOneDayOverride ? " *" : string.Empty);
                             // With links disabled, the label keeps its text but has no link area
                             // and no click handler, so no menu can open.
                             if (!enableLinks)
                             {
-                                datelabel.Links.Clear();
+                                dateLabel.Links.Clear();
                             }
                             else
                             {
-                                datelabel.Click += new EventHandler(DateLink_Click);
+                                dateLabel.Click += new EventHandler(DateLink_Click);
                             }
-                            datelabel.Tag = rrow;
-                            calendar.Controls.Add(datelabel, (int)column, row);
+                            dateLabel.Tag = reportRow;
+                            calendar.Controls.Add(dateLabel, (int)column, row);
                             break;
                         
                         case CellType.DurationLimit:
-                            rrow = report[DataRowIndexFromTableRowIndex(row)];
+                            reportRow = report[DataRowIndexFromTableRowIndex(row)];
                             Label label = StandardLabel();
                             // A day that blocks everything shows zero minutes rather than a
                             // formatted duration.
-                            label.Text = rrow.DayDuration.IsUnlimited ? Properties.Resources.CalendarDurationUnlimited
-                                : rrow.DayDuration.BlocksEntireDay ? fmt.ZeroMinutes()
-                                : fmt.Format(rrow.DayDuration);
+                            label.Text = reportRow.DayDuration.IsUnlimited ? Properties.Resources.CalendarDurationUnlimited
+                                : reportRow.DayDuration.BlocksEntireDay ? fmt.ZeroMinutes()
+                                : fmt.Format(reportRow.DayDuration);
                             calendar.Controls.Add(label, (int)column, row);
                             break;
                         
@@ -324,36 +324,36 @@ namespace Cyvavo.TimeLimits.ClientCommon
                             break;
 
                         case CellType.HourLimit:
-                            rrow = report[DataRowIndexFromTableRowIndex(row)];
+                            reportRow = report[DataRowIndexFromTableRowIndex(row)];
                             label = StandardLabel();
                             // Up to two blocked ranges are written out in full. Three or more fall
                             // back to a generic label.
-                            label.Text = rrow.WhenLimit.BlocksEntireDay ? Properties.Resources.CalendarHourlyLimitAllBlocked
-                                : !rrow.WhenLimit.HasLimit ? Properties.Resources.CalendarHourlyLimitAllAllowed
-                                : rrow.WhenLimit.FindRanges(WhenLimitStatus.Blocked).Count <= 2
-                                    ? rrow.WhenLimit.ToString()
+                            label.Text = reportRow.WhenLimit.BlocksEntireDay ? Properties.Resources.CalendarHourlyLimitAllBlocked
+                                : !reportRow.WhenLimit.HasLimit ? Properties.Resources.CalendarHourlyLimitAllAllowed
+                                : reportRow.WhenLimit.FindRanges(WhenLimitStatus.Blocked).Count <= 2
+                                    ? reportRow.WhenLimit.ToString()
                                     : Properties.Resources.CalendarHourlyLimitCustom;
                             calendar.Controls.Add(label, (int)column, row);
                             break;
 
                         case CellType.SessionLimit:
-                            rrow = report[DataRowIndexFromTableRowIndex(row)];
+                            reportRow = report[DataRowIndexFromTableRowIndex(row)];
                             label = StandardLabel();
-                            label.Text = (rrow.SessionLimit == null) ? Properties.Resources.CalendarSittingLimitNone
+                            label.Text = (reportRow.SessionLimit == null) ? Properties.Resources.CalendarSittingLimitNone
                                 : string.Format(Properties.Resources.CalendarSittingLengthWithBreak,
-                                    fmt.Format(rrow.SessionLimit.Value.LengthTimeSpan),
-                                    fmt.Format(rrow.SessionLimit.Value.BreakTimeSpan));
+                                    fmt.Format(reportRow.SessionLimit.Value.LengthTimeSpan),
+                                    fmt.Format(reportRow.SessionLimit.Value.BreakTimeSpan));
                             calendar.Controls.Add(label, (int)column, row);
                             break;
 
                         case CellType.WeeklyLimit:
-                            rrow = report[DataRowIndexFromTableRowIndex(row)];
+                            reportRow = report[DataRowIndexFromTableRowIndex(row)];
                             label = StandardLabel();
                             // WeekDuration is counted in hours. 168 is a whole week (7 × 24) and
                             // is shown as unlimited.
-                            label.Text = (rrow.WeekDuration == 168) ? Properties.Resources.CalendarWeeklyUnlimited
-                                : (rrow.WeekDuration == 0) ? fmt.ZeroHours()
-                                : fmt.Format(TimeSpan.FromHours(rrow.WeekDuration));
+                            label.Text = (reportRow.WeekDuration == 168) ? Properties.Resources.CalendarWeeklyUnlimited
+                                : (reportRow.WeekDuration == 0) ? fmt.ZeroHours()
+                                : fmt.Format(TimeSpan.FromHours(reportRow.WeekDuration));
                             calendar.Controls.Add(label, (int)column, row);
                             break;
 
@@ -470,7 +470,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
             };
 
             Label icon = new Label() { Text = char.ConvertFromUtf32(0x25CF), AutoSize = true };
-            icon.BackColor = severity == NoteSeverity.Warning ? Color.White : Color.White;
+            icon.BackColor = Color.White;
             // Only Information gets a green icon; Warning and Error are both red.
             icon.ForeColor = severity == NoteSeverity.Information ? Color.Green : Color.Red;
             // This reads this.Parent.Font, so Draw must only be called once the control has a
@@ -515,9 +515,9 @@ namespace Cyvavo.TimeLimits.ClientCommon
             // item reports its own day and limit.
             item.Click += delegate(object sender, EventArgs e)
             {
-                ToolStripMenuItem st = (ToolStripMenuItem)sender;
-                CalendarReportClickEventArgs targ = (CalendarReportClickEventArgs)st.Tag;
-                OnClickUnlimited(targ);
+                ToolStripMenuItem clickedItem = (ToolStripMenuItem)sender;
+                CalendarReportClickEventArgs clickArgs = (CalendarReportClickEventArgs)clickedItem.Tag;
+                OnClickUnlimited(clickArgs);
             };
 
             menu.Items.Add(item);
@@ -535,9 +535,9 @@ namespace Cyvavo.TimeLimits.ClientCommon
             };
             item.Click += delegate(object sender, EventArgs e)
             {
-                ToolStripMenuItem st = (ToolStripMenuItem)sender;
-                CalendarReportClickEventArgs targ = (CalendarReportClickEventArgs)st.Tag;
-                OnClickDuration(targ);
+                ToolStripMenuItem clickedItem = (ToolStripMenuItem)sender;
+                CalendarReportClickEventArgs clickArgs = (CalendarReportClickEventArgs)clickedItem.Tag;
+                OnClickDuration(clickArgs);
             };
             menu.Items.Add(item);
 
@@ -546,21 +546,21 @@ namespace Cyvavo.TimeLimits.ClientCommon
             // Today is the first report row. Only that row gets the today wording and the
             // rest-of-today submenu.
             bool isToday = row.Date == row.Report[0].Date;
-            ToolStripMenuItem mySet = new ToolStripMenuItem()
+            ToolStripMenuItem setTimeItem = new ToolStripMenuItem()
             {
                 Text = isToday
                     ? Properties.Resources.MenuSetTimeAllowedToday
                     : Properties.Resources.MenuSetTimeAllowed
             };
-            menu.Items.Add(mySet);
-            ToolStripMenuItem myAdd = null;
+            menu.Items.Add(setTimeItem);
+            ToolStripMenuItem restOfTodayItem = null;
             if (isToday)
             {
-                myAdd = new ToolStripMenuItem() { Text = Properties.Resources.MenuSetTimeAllowedRestOfToday };
-                menu.Items.Add(myAdd);
+                restOfTodayItem = new ToolStripMenuItem() { Text = Properties.Resources.MenuSetTimeAllowedRestOfToday };
+                menu.Items.Add(restOfTodayItem);
             }
 
-            int myminutes = row.DayDuration.TotalMinutes;
+            int dayMinutes = row.DayDuration.TotalMinutes;
             // Add-minutes items are offered only for a limited day.
             if (!row.DayDuration.IsUnlimited)
             {
@@ -568,9 +568,9 @@ namespace Cyvavo.TimeLimits.ClientCommon
                 {
                     // Adding never goes past 1440 minutes, the value the set-time list labels as
                     // unlimited. For example, 1430 plus 30 gives 1440, not 1460.
-                    int total = additive + myminutes;
-                    if (total > 1440)
-                        total = 1440;
+                    int total = additive + dayMinutes;
+                    if (total > DurationLimit.MinutesInDay)
+                        total = DurationLimit.MinutesInDay;
                     item = new ToolStripMenuItem()
                     {
                         Text = string.Format(Properties.Resources.MenuAddXMinutes,
@@ -584,40 +584,40 @@ namespace Cyvavo.TimeLimits.ClientCommon
                     };
                     item.Click += delegate(object sender, EventArgs e)
                     {
-                        ToolStripMenuItem st = (ToolStripMenuItem)sender;
-                        CalendarReportClickEventArgs targ = (CalendarReportClickEventArgs)st.Tag;
-                        OnClickDuration(targ);
+                        ToolStripMenuItem clickedItem = (ToolStripMenuItem)sender;
+                        CalendarReportClickEventArgs clickArgs = (CalendarReportClickEventArgs)clickedItem.Tag;
+                        OnClickDuration(clickArgs);
                     };
                     menu.Items.Add(item);
                 }
             }
 
-            var deeds = new List<CalendarReportAdjustment>(
+            var takeAways = new List<CalendarReportAdjustment>(
                 CalendarReportData.TakeAwayMenu(
                     row.DayDuration,
                     new int[] { 5, 10, 15, 20, 30, 45, 60, 75, 90, 105, 120, 150, 180 }));
             // The remove-time submenu is left out when TakeAwayMenu yields no amounts.
-            if (deeds.Count > 0)
+            if (takeAways.Count > 0)
             {
                 item = new ToolStripMenuItem() { Text = Properties.Resources.MenuRemoveTime };
                 menu.Items.Add(item);
-                foreach (CalendarReportAdjustment deed in deeds)
+                foreach (CalendarReportAdjustment adjustment in takeAways)
                 {
                     ToolStripMenuItem submenu = new ToolStripMenuItem()
                     {
-                        Text = fmt.Format(TimeSpan.FromMinutes(deed.Delta)),
+                        Text = fmt.Format(TimeSpan.FromMinutes(adjustment.Delta)),
                         Tag = new CalendarReportClickEventArgs()
                         {
                             Account = row.Report.Account,
                             Date = row.Date,
-                            Duration = deed.Limit
+                            Duration = adjustment.Limit
                         }
                     };
                     submenu.Click += delegate(object sender, EventArgs e)
                     {
-                        ToolStripMenuItem st = (ToolStripMenuItem)sender;
-                        CalendarReportClickEventArgs targ = (CalendarReportClickEventArgs)st.Tag;
-                        OnClickDuration(targ);
+                        ToolStripMenuItem clickedItem = (ToolStripMenuItem)sender;
+                        CalendarReportClickEventArgs clickArgs = (CalendarReportClickEventArgs)clickedItem.Tag;
+                        OnClickDuration(clickArgs);
                     };
                     item.DropDownItems.Add(submenu);
                 }
@@ -628,48 +628,48 @@ namespace Cyvavo.TimeLimits.ClientCommon
             // The day's current value is inserted into the standard list if it is missing, and the
             // list is re-sorted so the value shows checked in order. For example, 25 minutes goes
             // between 20 and 30.
-            List<int> lista = new List<int>(DailyLimitDefault);
-            if (!lista.Contains(myminutes))
+            List<int> durations = new List<int>(DailyLimitDefault);
+            if (!durations.Contains(dayMinutes))
             {
-                lista.Add(myminutes);
-                lista.Sort();
+                durations.Add(dayMinutes);
+                durations.Sort();
             }
-            foreach (int clock in lista)
+            foreach (int minutes in durations)
             {
-                ToolStripMenuItem second = new ToolStripMenuItem()
+                ToolStripMenuItem durationItem = new ToolStripMenuItem()
                 {
-                    Text = (clock == 1440)
+                    Text = (minutes == DurationLimit.MinutesInDay)
                         ? Properties.Resources.MenuDurationUnlimited
-                        : ((clock == 0)
+                        : ((minutes == 0)
                             ? Properties.Resources.MenuDurationZero
-                            : fmt.Format(TimeSpan.FromMinutes(clock))),
-                    Checked = (clock == myminutes),
+                            : fmt.Format(TimeSpan.FromMinutes(minutes))),
+                    Checked = (minutes == dayMinutes),
                     Tag = new CalendarReportClickEventArgs()
                     {
                         Account = row.Report.Account,
                         Date = row.Date,
-                        Duration = new DurationLimit(clock)
+                        Duration = new DurationLimit(minutes)
                     }
                 };
                 // The checked item gets no handler, so choosing the value already in force raises
                 // no event.
-                if (!second.Checked)
+                if (!durationItem.Checked)
                 {
-                    second.Click += delegate(object sender, EventArgs e)
+                    durationItem.Click += delegate(object sender, EventArgs e)
                     {
-                        ToolStripMenuItem st = (ToolStripMenuItem)sender;
-                        CalendarReportClickEventArgs targ = (CalendarReportClickEventArgs)st.Tag;
-                        OnClickDuration(targ);
+                        ToolStripMenuItem clickedItem = (ToolStripMenuItem)sender;
+                        CalendarReportClickEventArgs clickArgs = (CalendarReportClickEventArgs)clickedItem.Tag;
+                        OnClickDuration(clickArgs);
                     };
                 }
-                mySet.DropDownItems.Add(second);
+                setTimeItem.DropDownItems.Add(durationItem);
             }
 
-            if (myAdd != null)
+            if (restOfTodayItem != null)
             {
                 // Only today gets this submenu. It uses the current UTC time and today's usage to
                 // offer amounts for the rest of today.
-                foreach (CalendarReportAdjustment deed in CalendarReportData.TimeLeftMenu(
+                foreach (CalendarReportAdjustment adjustment in CalendarReportData.TimeLeftMenu(
                     now,
                     row.Report.UsedToday,
                     row.DayDuration,
@@ -677,32 +677,32 @@ namespace Cyvavo.TimeLimits.ClientCommon
                 {
                     // The label shows the amount to add, while the event carries the resulting day
                     // limit taken from Limit.
-                    ToolStripMenuItem second = new ToolStripMenuItem()
+                    ToolStripMenuItem durationItem = new ToolStripMenuItem()
                     {
-                        Text = (deed.Delta == 0)
+                        Text = (adjustment.Delta == 0)
                             ? Properties.Resources.MenuDurationZero
-                            : (((int)deed.Limit == 1440)
+                            : ((adjustment.Limit.IsUnlimited)
                                 ? Properties.Resources.MenuDurationUnlimited
-                                : fmt.Format(TimeSpan.FromMinutes(deed.Delta))),
-                        Checked = deed.IsSelected,
+                                : fmt.Format(TimeSpan.FromMinutes(adjustment.Delta))),
+                        Checked = adjustment.IsSelected,
                         Tag = new CalendarReportClickEventArgs()
                         {
                             Account = row.Report.Account,
                             Date = row.Date,
-                            Duration = deed.Limit
+                            Duration = adjustment.Limit
                         }
                     };
                     // As above, picking the amount already selected raises nothing.
-                    if (!second.Checked)
+                    if (!durationItem.Checked)
                     {
-                        second.Click += delegate(object sender, EventArgs e)
+                        durationItem.Click += delegate(object sender, EventArgs e)
                         {
-                            ToolStripMenuItem st = (ToolStripMenuItem)sender;
-                            CalendarReportClickEventArgs targ = (CalendarReportClickEventArgs)st.Tag;
-                            OnClickDuration(targ);
+                            ToolStripMenuItem clickedItem = (ToolStripMenuItem)sender;
+                            CalendarReportClickEventArgs clickArgs = (CalendarReportClickEventArgs)clickedItem.Tag;
+                            OnClickDuration(clickArgs);
                         };
                     }
-                    myAdd.DropDownItems.Add(second);
+                    restOfTodayItem.DropDownItems.Add(durationItem);
                 }
             }
 
@@ -723,9 +723,9 @@ namespace Cyvavo.TimeLimits.ClientCommon
                 };
                 revert.Click += delegate(object sender, EventArgs e)
                 {
-                    ToolStripMenuItem st = (ToolStripMenuItem)sender;
-                    CalendarReportClickEventArgs targ = (CalendarReportClickEventArgs)st.Tag;
-                    OnClickRevertToTypical(targ);
+                    ToolStripMenuItem clickedItem = (ToolStripMenuItem)sender;
+                    CalendarReportClickEventArgs clickArgs = (CalendarReportClickEventArgs)clickedItem.Tag;
+                    OnClickRevertToTypical(clickArgs);
                 };
 
                 menu.Items.Add(revert);
@@ -744,9 +744,9 @@ namespace Cyvavo.TimeLimits.ClientCommon
             };
             tasks.Click += delegate(object sender, EventArgs e)
             {
-                ToolStripMenuItem st = (ToolStripMenuItem)sender;
-                CalendarReportClickEventArgs targ = (CalendarReportClickEventArgs)st.Tag;
-                OnClickDate(targ);
+                ToolStripMenuItem clickedItem = (ToolStripMenuItem)sender;
+                CalendarReportClickEventArgs clickArgs = (CalendarReportClickEventArgs)clickedItem.Tag;
+                OnClickDate(clickArgs);
             };
             menu.Items.Add(tasks);
         }

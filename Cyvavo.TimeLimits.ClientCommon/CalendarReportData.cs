@@ -13,7 +13,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
     {
         public DayOfWeek WeekStartsOn { get; set; }
 
-        public Cyvavo.TimeLimits.Common.Account Account { get; set; }
+        public Account Account { get; set; }
 
         public TimeSpan UsedToday { get; set; }
 
@@ -44,17 +44,17 @@ namespace Cyvavo.TimeLimits.ClientCommon
                 });
             // Each day's limits come from the per-date lookup, which can differ from the typical
             // weekday when a one-day override exists.
-            foreach (Cyvavo.TimeLimits.Common.TimeRange when in Cyvavo.TimeLimits.Common.TimeRange.GetDaysInFuture(now, days))
+            foreach (TimeRange when in TimeRange.GetDaysInFuture(now, days))
             {
-                Cyvavo.TimeLimits.Common.Date whenDate = new Cyvavo.TimeLimits.Common.Date(when.Start);
+                Date whenDate = new Date(when.Start);
                 OverrideLimits limitsThatDay = limits.GetLimitsByDate(whenDate);
                 ReportRow row = new ReportRow();
                 row.Report = this;
                 row.Date = whenDate;
                 row.DayDuration = (limitsThatDay.DurationLimitIsEnforced == true) ? limitsThatDay.DurationLimit
-                    : Cyvavo.TimeLimits.Common.DurationLimit.Unlimited;
+                    : DurationLimit.Unlimited;
                 row.SessionLimit = (limitsThatDay.SessionLimitIsEnforced == true) ?
-                    (Nullable<SessionLimit>)limitsThatDay.SessionLimit : (Nullable<SessionLimit>)null;
+                    (SessionLimit?)limitsThatDay.SessionLimit : null;
                 // The weekly cap counts only when both the day and the account enforce it;
                 // otherwise 168 hours, a full week, stands for no cap.
                 row.WeekDuration = (limitsThatDay.WeekHoursIsEnforced == true && limits.WeekHoursIsEnforced == true) ?
@@ -70,24 +70,24 @@ namespace Cyvavo.TimeLimits.ClientCommon
             this.Sort(
                 delegate(ReportRow a, ReportRow b)
                 {
-                    Cyvavo.TimeLimits.Common.Date da = a.Date;
+                    Date da = a.Date;
                     if (da.StartLocal < b.Date.StartLocal)
                         return -1;
-                    Cyvavo.TimeLimits.Common.Date db = a.Date;
+                    Date db = a.Date;
                     if (db.StartLocal > b.Date.StartLocal)
                         return 1;
                     return 0;
                 });
             this.UsedToday = state.History.Total(account.SecurityId,
-                Cyvavo.TimeLimits.Common.TimeRange.DayOf(now));
+                TimeRange.DayOf(now));
             this.UsedThisWeek = state.History.Total(account.SecurityId,
-                Cyvavo.TimeLimits.Common.TimeRange.WeekOf(now, state.GlobalOptions.WeekStartsOn));
+                TimeRange.WeekOf(now, state.GlobalOptions.WeekStartsOn));
             this.LeftToday = Calculator.UsageLeftInDay(now, account, state);
             this.LeftThisWeek = Calculator.UsageLeftInWeek(now, account, state);
             this.UntilDisconnect = new Calculator().UntilDisconnectAssumeLicensed(state, (SecurityIdentifier)account, now);
             // Time from now to the end of the current day; the tray can show this next to time
             // left.
-            this.UntilMidnight = Cyvavo.TimeLimits.Common.TimeRange.DayOf(now).End - now;
+            this.UntilMidnight = TimeRange.DayOf(now).End - now;
         }
 
         #region display logic
@@ -180,7 +180,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
             TimeSpan timeLeft = Calculator.MaxTimeSpan(TimeSpan.Zero, (TimeSpan)currentLimit - usedToday);
             // Capped at 24 hours for days longer than that. Example: at 22:30, untilMidnight is 90
             // minutes.
-            TimeSpan untilMidnight = Calculator.MinTimeSpan(TimeSpan.FromHours(24.0), Cyvavo.TimeLimits.Common.TimeRange.DayOf(nowUtc).End - nowUtc);
+            TimeSpan untilMidnight = Calculator.MinTimeSpan(TimeSpan.FromHours(24.0), TimeRange.DayOf(nowUtc).End - nowUtc);
             // The preselected entry keeps the time actually left. With 30 left at 22:30, Delta is
             // 30 and the limit is used plus 30; with 120 left, only 90 remain in the day, so the
             // limit becomes unlimited.
@@ -190,7 +190,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
                 {
                     Delta = (int)timeLeft.TotalMinutes,
                     IsSelected = true,
-                    Limit = new DurationLimit(Math.Min((int)DurationLimit.Unlimited, (int)(usedToday.TotalMinutes + timeLeft.TotalMinutes)))
+                    Limit = new DurationLimit(Math.Min(DurationLimit.MinutesInDay, (int)(usedToday.TotalMinutes + timeLeft.TotalMinutes)))
                 });
             }
             else
@@ -223,7 +223,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
                     {
                         Delta = choice,
                         IsSelected = false,
-                        Limit = new DurationLimit(Math.Min((int)DurationLimit.Unlimited, (int)(usedToday.TotalMinutes + choice)))
+                        Limit = new DurationLimit(Math.Min(DurationLimit.MinutesInDay, (int)(usedToday.TotalMinutes + choice)))
                     });
                 }
             }

@@ -238,25 +238,25 @@ namespace Cyvavo.TimeLimits.ClientCommon
             periodTotalPane.XAxis.Scale.MajorStep = IsWeekly ? 1 : 5;
             hourlyTotalPane.XAxis.Scale.MajorStep = IsWeekly ? 1 : 5;
             dateAxisLabel = IsWeekly
-                ? @when =>
+                ? when =>
                 {
-                    DateTime utcTime = @when.ToUniversalTime();
+                    DateTime utcTime = when.ToUniversalTime();
                     TimeRange thisWeek = TimeRange.WeekOf(now.ToLocalTime(), weekStartsOn);
                     if (utcTime >= thisWeek.Start && utcTime < thisWeek.End)
                     {
                         return Resources.ThisWeek;
                     }
-                    return @when.ToString("d MMM");
+                    return when.ToString("d MMM");
                 }
                 : new Converter<DateTime, string>(when =>
                 {
-                    DateTime utcTime = @when.ToUniversalTime();
+                    DateTime utcTime = when.ToUniversalTime();
                     TimeRange today = TimeRange.DayOf(now.ToLocalTime());
                     if (utcTime >= today.Start && utcTime < today.End)
                     {
                         return Resources.Today;
                     }
-                    return @when.ToString("d MMM");
+                    return when.ToString("d MMM");
                 });
 
             durationFormatter = t => t > TimeSpan.Zero ? formatter.Format(t) : formatter.ZeroMinutes();
@@ -274,13 +274,13 @@ namespace Cyvavo.TimeLimits.ClientCommon
                 yVals.Add(kvp.Value.Total.TotalMinutes);
             }
 
-            TimeSpan ifClipped = IsClipped ? TimeSpan.FromHours(IsWeekly ? 30 : 6) : TimeSpan.MaxValue;
-            TimeSpan greatest = TimeSpan.FromHours(IsWeekly ? 8 : 4);
+            TimeSpan clippedMax = IsClipped ? TimeSpan.FromHours(IsWeekly ? 30 : 6) : TimeSpan.MaxValue;
+            TimeSpan axisFloor = TimeSpan.FromHours(IsWeekly ? 8 : 4);
             TimeSpan maxUsageRounded = TimeSpanFormatter.RoundUp(totals.MaxUsageInAnyPeriod, TimeSpan.FromHours(1));
-            // IsClipped is false, so ifClipped is MaxValue and has no effect. The axis is the
+            // IsClipped is false, so clippedMax is MaxValue and has no effect. The axis is the
             // rounded peak, but never below the floor. For example, a daily peak rounded to 3h
             // gives a 4h axis (240 minutes); a weekly peak rounded to 10h gives 600 minutes.
-            TimeSpan axisMax = Calculator.MaxTimeSpan(Calculator.MinTimeSpan(maxUsageRounded, ifClipped), greatest);
+            TimeSpan axisMax = Calculator.MaxTimeSpan(Calculator.MinTimeSpan(maxUsageRounded, clippedMax), axisFloor);
             periodTotalPane.YAxis.Scale.Max = axisMax.TotalMinutes;
             // The steps are in minutes: a 2h major and 1h minor grid for weeks, a 1h major and
             // 30min minor grid for days.
@@ -394,8 +394,7 @@ namespace Cyvavo.TimeLimits.ClientCommon
             // scale. Multiplying a point size by it gives the size FontSpec expects.
             float scaleFactor = pane.CalcScaleFactor();
             var font = pane.XAxis.Scale.FontSpec.GetFont(scaleFactor);
-            float fontScalingFactor = font.Size / font.SizeInPoints;
-            return fontScalingFactor;
+            return font.Size / font.SizeInPoints;
         }
 
         private void totalTimeCheckBox_CheckedChanged(object sender, EventArgs e)

@@ -1,3 +1,5 @@
+using Cyvavo.TimeLimits.Common;
+
 namespace Cyvavo.TimeLimits.ClientCommon
 {
     /// <summary>
@@ -5,6 +7,6 @@ namespace Cyvavo.TimeLimits.ClientCommon
     /// </summary>
     public interface IMirror
     {
-        Cyvavo.TimeLimits.Common.Account CurrentIdentity();
+        Account CurrentIdentity();
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using Cyvavo.TimeLimits.Common;
 
 namespace Cyvavo.TimeLimits.ClientCommon
 {
@@ -7,6 +8,6 @@ namespace Cyvavo.TimeLimits.ClientCommon
     /// </summary>
     public interface IServiceConnection : IDisposable
     {
-        Cyvavo.TimeLimits.Common.ITimeLimitService Service { get; }
+        ITimeLimitService Service { get; }
     }
 }

@@ -46,15 +46,15 @@ namespace Cyvavo.TimeLimits.ClientCommon
 			ReportItem reportItem;
 			int hour;
 			TimeSpan usageForHour;
-			foreach (TimeRange day in daysOrWeeks)
+			foreach (TimeRange period in daysOrWeeks)
 			{
 				reportItem = new ReportItem();
-				this.Add(day, reportItem);
+				this.Add(period, reportItem);
 
-				TimeSpan usageInDay = TimeSpan.Zero;
+				TimeSpan usageInPeriod = TimeSpan.Zero;
 				// Walks each day inside a week range; for a day range this runs once.
-				for (TimeRange currentDay = TimeRange.DayOf(day.Start);
-				     currentDay.Start < day.End;
+				for (TimeRange currentDay = TimeRange.DayOf(period.Start);
+				     currentDay.Start < period.End;
 				     currentDay = TimeRange.DayOf(currentDay.End))
 				{
 					foreach (TimeRange hourInDay in TimeRange.GetHoursInDay(currentDay.Start))
@@ -65,14 +65,14 @@ namespace Cyvavo.TimeLimits.ClientCommon
 						usageForHour = log.Total(hourInDay);
 						// Totals from every day in the period add into the same 24 hourly slots.
 						reportItem.ByHour[hour] += usageForHour;
-						usageInDay += usageForHour;
+						usageInPeriod += usageForHour;
 					}
 				}
-				reportItem.Total = usageInDay;
+				reportItem.Total = usageInPeriod;
 
 				// Largest period total, used for scaling; zero when there are no periods.
-				if (usageInDay > this.MaxUsageInAnyPeriod)
-						this.MaxUsageInAnyPeriod = usageInDay;
+				if (usageInPeriod > this.MaxUsageInAnyPeriod)
+						this.MaxUsageInAnyPeriod = usageInPeriod;
 			}
 		}
 	}
