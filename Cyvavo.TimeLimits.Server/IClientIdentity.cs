@@ -3,14 +3,14 @@ using Cyvavo.TimeLimits.Common;
 namespace Cyvavo.TimeLimits.Server
 {
     /// <summary>
-    /// Définit les propriétés connues sur l'identité du client.
+    /// Tells who the client calling the service is.
     /// </summary>
     public interface IClientIdentity
     {
         /// <summary>
-        /// Retourne un objet <see cref="Account"/> représentant le client.
+        /// Returns the <see cref="Account"/> of the client.
         /// </summary>
-        /// <returns>Un objet <see cref="Account"/> représentant le client ou <see langword="null"/> si le client n'est pas disponible.</returns>
+        /// <returns>The client's <see cref="Account"/>, or <see langword="null"/> when the client is not known.</returns>
         Account GetAccount();
     }
 }

@@ -75,10 +75,10 @@ namespace Cyvavo.TimeLimits.Server {
         /// expects: one typical row per user, then rows for durations, allowed half-hours and
         /// overrides.
         /// </summary>
-        public LimitsData02 ConvertToData(LimitsCollection limitsDirectory) {
-            if (limitsDirectory == null) throw new ArgumentNullException();
+        public LimitsData02 ConvertToData(LimitsCollection limitsCollection) {
+            if (limitsCollection == null) throw new ArgumentNullException();
             var storage = new LimitsData02();
-            foreach (var item in limitsDirectory) {
+            foreach (var item in limitsCollection) {
                 // The SID is stored in its string form, which the reader turns back through new
                 // SecurityIdentifier.
                 string securityID = item.Key.ToString();
@@ -121,12 +121,12 @@ namespace Cyvavo.TimeLimits.Server {
                 }
                 foreach (var overrideItem in limits.OverrideCalendar) {
                     // The override date is stored as the local start of that day.
-                    DateTime dateTime = overrideItem.Key.StartLocal;
+                    DateTime overrideDate = overrideItem.Key.StartLocal;
                     OverrideLimits overrideLimits = overrideItem.Value;
                     var overrideLimitRow = storage.OverrideLimit.NewOverrideLimitRow();
                     {
                         overrideLimitRow.SecurityID = securityID;
-                        overrideLimitRow.Date = dateTime;
+                        overrideLimitRow.Date = overrideDate;
                         overrideLimitRow.SessionIsEnforced = overrideLimits.SessionLimitIsEnforced;
                         overrideLimitRow.SessionLength = overrideLimits.SessionLimit.LengthMinutes;
                         overrideLimitRow.SessionBreak = overrideLimits.SessionLimit.BreakMinutes;
@@ -143,7 +143,7 @@ namespace Cyvavo.TimeLimits.Server {
                     HalfHour.ForEach(delegate (HalfHour halfHour) {
                         if (overrideLimits.WhenLimit[halfHour] == WhenLimitStatus.Allowed) {
                             var overrideWhenRow = storage.OverrideWhen.NewOverrideWhenRow();
-                            overrideWhenRow.Date = dateTime;
+                            overrideWhenRow.Date = overrideDate;
                             overrideWhenRow.SecurityID = securityID;
                             overrideWhenRow.HalfHourIndex = halfHour.Index;
                             storage.OverrideWhen.AddOverrideWhenRow(overrideWhenRow);

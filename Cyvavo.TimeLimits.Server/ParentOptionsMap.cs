@@ -18,29 +18,29 @@ namespace Cyvavo.TimeLimits.Server
 		public ParentOptionsCollection ConvertToBizObject(ParentOptionsData02 data)
 		{
 			if (data == null) throw new ArgumentNullException();
-			ParentOptionsCollection o = new ParentOptionsCollection();
-			foreach (ParentOptionsData02.ParentRow r in data.Parent)
+			ParentOptionsCollection options = new ParentOptionsCollection();
+			foreach (ParentOptionsData02.ParentRow row in data.Parent)
 			{
-				SecurityIdSerializable si = new SecurityIdSerializable(r.SecurityId);
+				SecurityIdSerializable securityId = new SecurityIdSerializable(row.SecurityId);
 				// One account has one row per key; rows sharing an identifier merge into a single
 				// entry.
-				if (!o.ContainsKey(si)) o.Add(si, new ParentOptions());
-				ParentOptions po = o[si];
-				switch (r.Key)
+				if (!options.ContainsKey(securityId)) options.Add(securityId, new ParentOptions());
+				ParentOptions parentOptions = options[securityId];
+				switch (row.Key)
 				{
 					case (int)Keys.MessagesRead:
 						// Stored values are decimal integer text written by ConvertToData; a
 						// non-numeric value makes int.Parse throw and the whole load fails.
-						po.MessagesRead = (ParentMessage)int.Parse(r.Value);
+						parentOptions.MessagesRead = (ParentMessage)int.Parse(row.Value);
 						break;
 					case (int)Keys.Email:
-						po.Email = r.Value;
+						parentOptions.Email = row.Value;
 						break;
 					default:
 						throw new NotImplementedException();
 				}
 			}
-			return o;
+			return options;
 		}
 
 		public ParentOptionsData02 ConvertToData(ParentOptionsCollection bizObject)

@@ -9,7 +9,7 @@ namespace Cyvavo.TimeLimits.Server
     public static class SymmetricEncryptor
     {
 
-        private static RijndaelManaged rinj;
+        private static RijndaelManaged rijndael;
         private static SHA256Managed hasher;
         private static object sync;
 
@@ -19,15 +19,15 @@ namespace Cyvavo.TimeLimits.Server
 
             hasher = new SHA256Managed();
 
-            rinj = new RijndaelManaged();
-            rinj.KeySize = 256;
-            rinj.BlockSize = 128;
-            rinj.FeedbackSize = 128;
-            rinj.Mode = CipherMode.CBC;
-            rinj.Padding = PaddingMode.PKCS7;
+            rijndael = new RijndaelManaged();
+            rijndael.KeySize = 256;
+            rijndael.BlockSize = 128;
+            rijndael.FeedbackSize = 128;
+            rijndael.Mode = CipherMode.CBC;
+            rijndael.Padding = PaddingMode.PKCS7;
 
-            rinj.Key = Convert.FromBase64String("oUF3t0ba1UNpfGMi57HeXjRN/uOM6Rcyw7BJKqINsb0=");
-            rinj.IV = Convert.FromBase64String("k8NfXk+M2TdY1tme04eLgA==");
+            rijndael.Key = Convert.FromBase64String("oUF3t0ba1UNpfGMi57HeXjRN/uOM6Rcyw7BJKqINsb0=");
+            rijndael.IV = Convert.FromBase64String("k8NfXk+M2TdY1tme04eLgA==");
         }
 
         public static string EncryptAndSign(byte[] input) {
@@ -44,7 +44,7 @@ namespace Cyvavo.TimeLimits.Server
                 using (MemoryStream msOut = new MemoryStream()) {
 
                     //Then create a Rijndael encrypting memory stream and write the data there
-                    using (ICryptoTransform t = rinj.CreateEncryptor()) {
+                    using (ICryptoTransform t = rijndael.CreateEncryptor()) {
                         using (CryptoStream encryptStream = new CryptoStream(msOut, t, CryptoStreamMode.Write)) {
                             byte[] hash = hasher.ComputeHash(input);
                             encryptStream.Write(hash, 0, hash.Length);
@@ -74,12 +74,12 @@ namespace Cyvavo.TimeLimits.Server
                 byte[] base64Bytes = Convert.FromBase64String(base64Text);
 
                 // The stream that will contain the data decrypted
-                byte[] sanitizedBytes = null;
+                byte[] decryptedBytes = null;
                 using (MemoryStream msEncrypted = new MemoryStream(base64Bytes, false)) {
                     msEncrypted.Position = 0;
 
                     // The stream assumes the role of the inbound source.
-                    using (ICryptoTransform t = rinj.CreateDecryptor()) {
+                    using (ICryptoTransform t = rijndael.CreateDecryptor()) {
                         using (CryptoStream msDecrypted = new CryptoStream(msEncrypted, t, CryptoStreamMode.Read)) {
                             // We're going to use a list because we don't know how many unknown chars we'll get
                             List<byte> bytes = new List<byte>();
@@ -91,7 +91,7 @@ namespace Cyvavo.TimeLimits.Server
                                 }
                             } while (valueRead != -1);
                             msDecrypted.Close();
-                            sanitizedBytes = bytes.ToArray();
+                            decryptedBytes = bytes.ToArray();
                         }
                     }
                 }
@@ -99,15 +99,15 @@ namespace Cyvavo.TimeLimits.Server
                 // Now we check and verify the hash
                 int hashSizeInBytes = hasher.HashSize / 8;
 
-                byte[] expectedHash = hasher.ComputeHash(sanitizedBytes, hashSizeInBytes, sanitizedBytes.Length - hashSizeInBytes);
+                byte[] expectedHash = hasher.ComputeHash(decryptedBytes, hashSizeInBytes, decryptedBytes.Length - hashSizeInBytes);
                 for (int i = 0; i < hashSizeInBytes; i++) {
-                    if (expectedHash[i] != sanitizedBytes[i]) {
+                    if (expectedHash[i] != decryptedBytes[i]) {
                         throw new CryptographicException("The hash value was incorrect.");
                     }
                 }
 
                 // Finally we return the actual XML without the hash
-                using (MemoryStream memStream = new MemoryStream(sanitizedBytes, hashSizeInBytes, sanitizedBytes.Length - hashSizeInBytes, false)) {
+                using (MemoryStream memStream = new MemoryStream(decryptedBytes, hashSizeInBytes, decryptedBytes.Length - hashSizeInBytes, false)) {
                     return memStream.ToArray();
                 }
             }

@@ -3,6 +3,7 @@ namespace Cyvavo.TimeLimits.Server
     using Cyvavo.TimeLimits.Common;
     using System;
     using System.Security.Permissions;
+    using System.Security.Principal;
     using System.Threading;
 
     public class TimeLimitService : MarshalByRefObject, ITimeLimitService, IDisposable
@@ -161,7 +162,7 @@ namespace Cyvavo.TimeLimits.Server
             }
             this.firstUseMonitor.RecordFirstUse();
             this.dataAccess.Limits.Save(limits);
-            Log.Warning("Server.TimeLimitService.SetLimits : Changed by {0}\r\n[tukevent:limitchange,{1}]", new object[] { account.FriendlyName, account.FriendlyName });
+            Log.Warning("Server.TimeLimitService.SetLimits : Changed by {0}\r\n[tukevent:limitchange,{1}]", account.FriendlyName, account.FriendlyName);
             lock (this.state)
             {
                 // The schedule is recomputed under the lock so it matches the limits just stored.
@@ -232,7 +233,7 @@ namespace Cyvavo.TimeLimits.Server
             lock (this.state)
             {
                 // Stored under the calling administrator's own security id.
-                this.state.ParentOptionsCollection[(SecurityIdSerializable) account.SecurityId] = options;
+                this.state.ParentOptionsCollection[account.SecurityId] = options;
                 this.dataAccess.ParentOptionsCollection.Save(this.state.ParentOptionsCollection);
             }
         }
@@ -276,7 +277,7 @@ namespace Cyvavo.TimeLimits.Server
             Account account = this.ClientIdentity();
             lock (this.state)
             {
-                this.state.ChildOptionsCollection[(SecurityIdSerializable) account.SecurityId] = options;
+                this.state.ChildOptionsCollection[account.SecurityId] = options;
                 this.dataAccess.ChildOptionsCollection.Save(this.state.ChildOptionsCollection);
             }
         }
@@ -288,31 +289,31 @@ namespace Cyvavo.TimeLimits.Server
         /// </summary>
         private void ScheduleDisconnectIfNecessary(bool isSessionStart)
         {
-            System.Security.Principal.SecurityIdentifier securityId = (this.state.History.CurrentLog == null) ? null : this.state.History.CurrentLog.SecurityId;
+            SecurityIdentifier securityId = (this.state.History.CurrentLog == null) ? null : this.state.History.CurrentLog.SecurityId;
             if (securityId != null)
             {
-                DateTime time = this.state.History.LastUpdated.Value;
-                TimeSpan span = this.calculator.UntilDisconnect(this.state, securityId, time);
+                DateTime lastUpdated = this.state.History.LastUpdated.Value;
+                TimeSpan untilDisconnect = this.calculator.UntilDisconnect(this.state, securityId, lastUpdated);
                 // MaxValue from the calculator means no limit applies now, so any pending
                 // disconnect is cancelled.
-                if (span == TimeSpan.MaxValue)
+                if (untilDisconnect == TimeSpan.MaxValue)
                 {
                     this.sessionTimer.AbortScheduledDisconnect();
                 }
                 else
                 {
-                    // A negative span means the account is already past its limit.
-                    bool flag = span < TimeSpan.Zero;
+                    // A negative time means the account is already past its limit.
+                    bool isOutOfTime = untilDisconnect < TimeSpan.Zero;
                     if (isSessionStart)
                     {
                         // Sign-ins are recorded only at session start, so a limit change does not
                         // count as a new sign-in.
-                        this.gracePeriodCalculator.RecordSignIn(securityId, time, flag);
+                        this.gracePeriodCalculator.RecordSignIn(securityId, lastUpdated, isOutOfTime);
                     }
                     // A grace period of 5 seconds or less makes the timer reset an existing grace
                     // period rather than keep it.
                     bool resetExistingGracePeriod = this.gracePeriodCalculator.GracePeriod <= TimeSpan.FromSeconds(5.0);
-                    if (flag)
+                    if (isOutOfTime)
                     {
                         // Already over the limit, so only the grace period remains.
                         this.sessionTimer.Disconnect(this.gracePeriodCalculator.GracePeriod, resetExistingGracePeriod);
@@ -321,7 +322,7 @@ namespace Cyvavo.TimeLimits.Server
                     {
                         // For example, 10 minutes left with a 2 minute grace period schedules the
                         // disconnect 12 minutes from now.
-                        this.sessionTimer.Disconnect(span + this.gracePeriodCalculator.GracePeriod, resetExistingGracePeriod);
+                        this.sessionTimer.Disconnect(untilDisconnect + this.gracePeriodCalculator.GracePeriod, resetExistingGracePeriod);
                     }
                 }
             }
