@@ -12,7 +12,7 @@ namespace Cyvavo.TimeLimits.ServerHost
 {
 	public partial class TimeLimitsWindowsService : ServiceBase
 	{
-		TimeLimitService timerService;
+		TimeLimitService timeLimitService;
 
 		ISessionManager sessionManager;
 
@@ -33,7 +33,7 @@ namespace Cyvavo.TimeLimits.ServerHost
 			// allow Service access for World (i.e. login)
 			dacl.AddAccess(AccessControlType.Allow, aceWorldUser, -1, InheritanceFlags.None, PropagationFlags.None);
 
-			var securityDescription = new CommonSecurityDescriptor(false, false,
+			var securityDescriptor = new CommonSecurityDescriptor(false, false,
 				ControlFlags.DiscretionaryAclPresent,
 				aceSystemWide, null, null, dacl);
 
@@ -44,11 +44,11 @@ namespace Cyvavo.TimeLimits.ServerHost
 			// do not reserve the port exclusively
 			properties["exclusiveAddressUse"] = false;
 
-			channel = CanSecureChannel() ? CreateSecuredChannel(properties, securityDescription) : new IpcServerChannel(properties, null);
+			channel = CanSecureChannel() ? CreateSecuredChannel(properties, securityDescriptor) : new IpcServerChannel(properties, null);
 			ChannelServices.RegisterChannel(channel, (object)channel is ISecurableChannel);
 
-			timerService = TimeLimitService.CreateRealService(sessionManager);
-			RemotingServices.Marshal(timerService, "timeLimitService.rem", typeof(ITimeLimitService));
+			timeLimitService = TimeLimitService.CreateRealService(sessionManager);
+			RemotingServices.Marshal(timeLimitService, "timeLimitService.rem", typeof(ITimeLimitService));
 		}
 
 		/// <summary>
@@ -60,9 +60,9 @@ namespace Cyvavo.TimeLimits.ServerHost
 			return typeof(IpcServerChannel).GetConstructor(new[] { typeof(System.Collections.IDictionary), typeof(IServerChannelSinkProvider), typeof(CommonSecurityDescriptor) }) != null;
 		}
 
-		static IpcServerChannel CreateSecuredChannel(System.Collections.IDictionary properties, CommonSecurityDescriptor securityDescription)
+		static IpcServerChannel CreateSecuredChannel(System.Collections.IDictionary properties, CommonSecurityDescriptor securityDescriptor)
 		{
-			return new IpcServerChannel(properties, null, securityDescription);
+			return new IpcServerChannel(properties, null, securityDescriptor);
 		}
 
 		protected override void OnStop()
@@ -78,7 +78,7 @@ namespace Cyvavo.TimeLimits.ServerHost
 
 		protected override void OnSessionChange(SessionChangeDescription changeDescription)
 		{
-			if (timerService != null)
+			if (timeLimitService != null)
 			{
 				try
 				{
@@ -94,7 +94,7 @@ namespace Cyvavo.TimeLimits.ServerHost
 
 		protected override bool OnPowerEvent(PowerBroadcastStatus powerStatus)
 		{
-			if (timerService != null)
+			if (timeLimitService != null)
 			{
 				try
 				{
@@ -111,11 +111,11 @@ namespace Cyvavo.TimeLimits.ServerHost
 
 		private void CloseResources()
 		{
-			if (timerService != null)
+			if (timeLimitService != null)
 			{
-				RemotingServices.Disconnect(timerService);
-				timerService.Dispose();
-				timerService = null;
+				RemotingServices.Disconnect(timeLimitService);
+				timeLimitService.Dispose();
+				timeLimitService = null;
 			}
 			if (channel != null)
 			{
