@@ -39,7 +39,7 @@ namespace Cyvavo.TimeLimits.DiagnosticsClient
             this.contextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.decompressMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.openErrorReportToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
+            this.openFileToDecompressDialog = new System.Windows.Forms.OpenFileDialog();
             this.mainContentPanel = new System.Windows.Forms.FlowLayoutPanel();
             this.actionButtonFlowPanel.SuspendLayout();
             this.contextMenu.SuspendLayout();
@@ -124,10 +124,10 @@ namespace Cyvavo.TimeLimits.DiagnosticsClient
             resources.ApplyResources(this.openErrorReportToolStripMenuItem, "openErrorReportToolStripMenuItem");
             this.openErrorReportToolStripMenuItem.Click += new System.EventHandler(this.OpenErrorReportToolStripMenuItem_Click);
             // 
-            // openFileDialog1
+            // openFileToDecompressDialog
             // 
-            this.openFileDialog1.FileName = "openFileDialog1";
-            this.openFileDialog1.FileOk += new System.ComponentModel.CancelEventHandler(this.OpenFileToDecompress_FileOk);
+            this.openFileToDecompressDialog.FileName = "openFileDialog1";
+            this.openFileToDecompressDialog.FileOk += new System.ComponentModel.CancelEventHandler(this.OpenFileToDecompress_FileOk);
             // 
             // mainContentPanel
             // 
@@ -170,7 +170,7 @@ namespace Cyvavo.TimeLimits.DiagnosticsClient
         private System.Windows.Forms.FlowLayoutPanel actionButtonFlowPanel;
         private System.Windows.Forms.ContextMenuStrip contextMenu;
         private System.Windows.Forms.ToolStripMenuItem decompressMenuItem;
-        private System.Windows.Forms.OpenFileDialog openFileDialog1;
+        private System.Windows.Forms.OpenFileDialog openFileToDecompressDialog;
         private System.Windows.Forms.ToolStripMenuItem openErrorReportToolStripMenuItem;
         private System.Windows.Forms.FlowLayoutPanel mainContentPanel;
     }

@@ -194,20 +194,19 @@ namespace Cyvavo.TimeLimits.DiagnosticsClient
 
         private void DecompressMenuItem_Click(object sender, EventArgs e)
         {
-            openFileDialog1.ShowDialog();
+            openFileToDecompressDialog.ShowDialog();
         }
 
         private void OpenFileToDecompress_FileOk(object sender, CancelEventArgs e)
         {
             try
             {
-                string compressedFilePath = openFileDialog1.FileName;
+                string compressedFilePath = openFileToDecompressDialog.FileName;
                 // The output is written next to the input with ".xml" appended, so "report"
                 // becomes "report.xml".
                 string uncompressedFilePath = compressedFilePath + ".xml";
                 using (FileStream stream = new FileStream(compressedFilePath, FileMode.Open))
                 {
-                    ErrorServices errorServices = new ErrorServices();
                     DataSet xmlDataSet = errorServices.DeserializeDataSet(stream);
                     ErrorServices.RemoveInvalidXmlCharacters(xmlDataSet);
                     xmlDataSet.WriteXml(uncompressedFilePath);
