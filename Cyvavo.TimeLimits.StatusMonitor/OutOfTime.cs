@@ -22,7 +22,7 @@ public class OutOfTime : Form {
 	private Label summaryLabel;
 	private Button logOffButton;
 	private Button switchUserButton;
-	private ToolTip toolTip1;
+	private ToolTip toolTip;
 	private FlowLayoutPanel buttonPanel;
 	private Label outOfTimeMessage;
 	private FlowLayoutPanel statusMessagePanel;
@@ -41,7 +41,7 @@ public class OutOfTime : Form {
 		summaryLabel = new Label();
 		logOffButton = new Button();
 		switchUserButton = new Button();
-		toolTip1 = new ToolTip(components);
+		toolTip = new ToolTip(components);
 		buttonPanel = new FlowLayoutPanel();
 		outOfTimeMessage = new Label();
 		statusMessagePanel = new FlowLayoutPanel();
@@ -72,7 +72,7 @@ public class OutOfTime : Form {
 		logOffButton.Size = new System.Drawing.Size(100, 26);
 		logOffButton.TabIndex = 1;
 		logOffButton.Text = "Log Off";
-		toolTip1.SetToolTip(logOffButton, "Save your game or work and close all programs and files.");
+		toolTip.SetToolTip(logOffButton, "Save your game or work and close all programs and files.");
 		logOffButton.UseVisualStyleBackColor = true;
 		logOffButton.Click += new System.EventHandler(this.LogOffButton_Click);
 
@@ -85,7 +85,7 @@ public class OutOfTime : Form {
 		switchUserButton.Size = new System.Drawing.Size(100, 26);
 		switchUserButton.TabIndex = 2;
 		switchUserButton.Text = "Switch Users";
-		toolTip1.SetToolTip(switchUserButton, "Allow someone else to use the computer without closing your programs and files first.");
+		toolTip.SetToolTip(switchUserButton, "Allow someone else to use the computer without closing your programs and files first.");
 		switchUserButton.UseVisualStyleBackColor = true;
 		switchUserButton.Click += new System.EventHandler(this.SwitchUserButton_Click);
 

@@ -35,11 +35,11 @@ namespace Cyvavo.TimeLimits.StatusMonitor
             // Every range below is measured from the history's last update, not the wall clock, so
             // the figures agree with the service's own data.
             DateTime now = state.History.LastUpdated.Value;
-            TimeSpan reconnect = TimeSpan.FromMinutes(10);
-            TimeSpan historyDeleteAfter = TimeSpan.FromDays(30);
+            TimeSpan minimumUsagePeriod = TimeSpan.FromMinutes(10);
+            TimeSpan searchIntoFuture = TimeSpan.FromDays(30);
 
             Account account = new ClientCommon.Mirror().CurrentIdentity();
-            WaitFromNow = Calculator.UntilUseComputerAgain(now, historyDeleteAfter, reconnect, account, state);
+            WaitFromNow = Calculator.UntilUseComputerAgain(now, searchIntoFuture, minimumUsagePeriod, account, state);
             // Null when the calculator gives no wait, which drops the wait lines from the
             // out-of-time message.
             WaitDateTime = WaitFromNow.HasValue ? now + WaitFromNow.Value : default(DateTime?);
@@ -91,7 +91,7 @@ namespace Cyvavo.TimeLimits.StatusMonitor
         public string ToOutOfTimeMessage()
         {
             // Seconds are always dropped here; negative spans become empty text.
-            ClientCommon.TimeSpanFormatter _formatter = new ClientCommon.TimeSpanFormatter
+            ClientCommon.TimeSpanFormatter formatter = new ClientCommon.TimeSpanFormatter
             {
                 ConvertDaysToHours = true,
                 RemoveSecondsIfMoreThan = TimeSpan.Zero,
@@ -100,14 +100,14 @@ namespace Cyvavo.TimeLimits.StatusMonitor
 
             string message = string.Format(Properties.Resources.OutOfTimeTemplate,
                 WaitDateTime.HasValue ? WaitDateTime.Value.ToLocalTime().ToString("f") : "",
-                WaitDateTime.HasValue ? _formatter.Format(WaitFromNow.Value) : "",
-                _formatter.Format(LeftToday),
-                LeftInWeek.HasValue ? _formatter.Format(LeftInWeek.Value) : "",
+                WaitDateTime.HasValue ? formatter.Format(WaitFromNow.Value) : "",
+                formatter.Format(LeftToday),
+                LeftInWeek.HasValue ? formatter.Format(LeftInWeek.Value) : "",
                 LeftInWeek.HasValue ? System.Globalization.DateTimeFormatInfo.CurrentInfo.GetAbbreviatedDayName(WeekStartsOn.Value) : "",
                 LeftInWeek.HasValue ? System.Globalization.DateTimeFormatInfo.CurrentInfo.GetAbbreviatedDayName(Calculator.PriorDayOfWeek(WeekStartsOn.Value)) : "",
-                _formatter.Format(UsedToday),
-                _formatter.Format(UsedPastSevenDays),
-                UsedInWeek.HasValue ? _formatter.Format(UsedInWeek.Value) : "",
+                formatter.Format(UsedToday),
+                formatter.Format(UsedPastSevenDays),
+                UsedInWeek.HasValue ? formatter.Format(UsedInWeek.Value) : "",
                 UsedInWeek.HasValue ? System.Globalization.DateTimeFormatInfo.CurrentInfo.GetAbbreviatedDayName(WeekStartsOn.Value) : ""
                 );
 
@@ -134,7 +134,7 @@ namespace Cyvavo.TimeLimits.StatusMonitor
         /// </summary>
         public string ToTaskBarIconMessage()
         {
-            ClientCommon.TimeSpanFormatter _formatter = new ClientCommon.TimeSpanFormatter
+            ClientCommon.TimeSpanFormatter formatter = new ClientCommon.TimeSpanFormatter
             {
                 ConvertDaysToHours = true,
                 RemoveSecondsIfMoreThan = TimeSpan.FromMinutes(5),
@@ -142,16 +142,16 @@ namespace Cyvavo.TimeLimits.StatusMonitor
             };
 
             string message = string.Format(Properties.Resources.TipTemplate,
-                _formatter.Format(LeftRightNow),
-                _formatter.Format(LeftToday),
+                formatter.Format(LeftRightNow),
+                formatter.Format(LeftToday),
                 WeekStartsOn.HasValue ? System.Globalization.DateTimeFormatInfo.CurrentInfo.GetAbbreviatedDayName(WeekStartsOn.Value) : "",
                 WeekStartsOn.HasValue ? System.Globalization.DateTimeFormatInfo.CurrentInfo.GetAbbreviatedDayName(Calculator.PriorDayOfWeek(WeekStartsOn.Value)) : "",
-                LeftInWeek.HasValue ? _formatter.Format(LeftInWeek.Value) : "",
-                _formatter.Format(UsedToday),
-                _formatter.Format(UsedYesterday),
-                _formatter.Format(UsedPastSevenDays),
+                LeftInWeek.HasValue ? formatter.Format(LeftInWeek.Value) : "",
+                formatter.Format(UsedToday),
+                formatter.Format(UsedYesterday),
+                formatter.Format(UsedPastSevenDays),
                 WeekStartsOn.HasValue ? System.Globalization.DateTimeFormatInfo.CurrentInfo.GetAbbreviatedDayName(WeekStartsOn.Value) : "",
-                UsedInWeek.HasValue ? _formatter.Format(UsedInWeek.Value) : ""
+                UsedInWeek.HasValue ? formatter.Format(UsedInWeek.Value) : ""
                 );
 
             // Clean-up white space
