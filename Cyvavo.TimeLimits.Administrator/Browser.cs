@@ -102,9 +102,9 @@ namespace Cyvavo.TimeLimits.Administrator
             {
                 // Reads this computer's WMI Win32_ComputerSystem instance, keyed by its name in
                 // quotes.
-                using (ManagementObject cs = new ManagementObject(@"Win32_ComputerSystem.Name='" + SystemInformation.ComputerName + "'"))
+                using (ManagementObject computerSystem = new ManagementObject(@"Win32_ComputerSystem.Name='" + SystemInformation.ComputerName + "'"))
                 {
-                    return (bool)cs["PartOfDomain"];
+                    return (bool)computerSystem["PartOfDomain"];
                 }
             }
             catch (Exception ex)

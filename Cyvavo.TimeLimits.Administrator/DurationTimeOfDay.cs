@@ -168,10 +168,10 @@ namespace Cyvavo.TimeLimits.Administrator {
 			using (var graphics = this.CreateGraphics())
 			{
 				// Evaluate the width of the two day names to ensure both have the same size/alignment
-				var width = graphics.MeasureString(Resources.Weekend + ":x", this.Font);
-				var width2 = graphics.MeasureString(Resources.SchoolDay + ":x", this.Font);
-				var finalWidth = Math.Max(width.Width, width2.Width);
-				dayLabel.MinimumSize = new Size((int)Math.Ceiling(finalWidth), 0);
+				var weekendSize = graphics.MeasureString(Resources.Weekend + ":x", this.Font);
+				var schoolDaySize = graphics.MeasureString(Resources.SchoolDay + ":x", this.Font);
+				var widest = Math.Max(weekendSize.Width, schoolDaySize.Width);
+				dayLabel.MinimumSize = new Size((int)Math.Ceiling(widest), 0);
 
 
 			}

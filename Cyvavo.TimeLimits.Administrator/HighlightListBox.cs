@@ -171,7 +171,7 @@ namespace Cyvavo.TimeLimits.Administrator
 
             if (e.Index != -1)
             {
-                bool state = ((e.State & DrawItemState.Selected) == DrawItemState.Selected);
+                bool isSelected = ((e.State & DrawItemState.Selected) == DrawItemState.Selected);
                 Rectangle rect = e.Bounds;
 
                 // The row is shrunk on every side. For example, 100x24 bounds with inset 2 become
@@ -181,7 +181,7 @@ namespace Cyvavo.TimeLimits.Administrator
                 // rectangle, so the width is reduced to keep the right border inside the row.
                 rect.Width--;
 
-                if (state == true)
+                if (isSelected)
                 {
                     using (GraphicsPath path = CreateRoundedRectanglePath(rect, cornerRadius))
                     {
@@ -196,11 +196,11 @@ namespace Cyvavo.TimeLimits.Administrator
 
                 if (e.Index < Items.Count)
                 {
-                    SolidBrush b = state ? solidBrushes[highlightTextColor] : solidBrushes[ForeColor];
+                    SolidBrush brush = isSelected ? solidBrushes[highlightTextColor] : solidBrushes[ForeColor];
                     // Only the position moves, not the width. With Font.Size 8.25 and multiplier
                     // 1.0, the indent is 8 pixels.
                     rect.Offset((int)(textIndentMultiplier * Font.Size), 0);
-                    e.Graphics.DrawString(GetItemText(Items[e.Index]), Font, b, rect, textFormat);
+                    e.Graphics.DrawString(GetItemText(Items[e.Index]), Font, brush, rect, textFormat);
                 }
             }
         }

@@ -15,14 +15,14 @@ namespace Cyvavo.TimeLimits.Administrator
 
         private void InitializeComponent()
         {
-            this.personSelector1 = new PersonSelector();
+            this.personSelector = new PersonSelector();
             this.manageUsersLink = new System.Windows.Forms.LinkLabel();
-            this.licenseSummary1 = new LicenseSummary();
+            this.licenseSummary = new LicenseSummary();
             this.webSiteLink = new System.Windows.Forms.LinkLabel();
             this.helpLink = new System.Windows.Forms.LinkLabel();
             this.aboutSoftwareLink = new System.Windows.Forms.LinkLabel();
             this.historyTab = new System.Windows.Forms.TabPage();
-            this.historyChart1 = new Cyvavo.TimeLimits.ClientCommon.HistoryChart();
+            this.historyChart = new Cyvavo.TimeLimits.ClientCommon.HistoryChart();
             this.timeLimitsTab = new System.Windows.Forms.TabPage();
             this.flowLayoutPanel1 = new System.Windows.Forms.FlowLayoutPanel();
             this.createTypicalLimitsButton = new System.Windows.Forms.Button();
@@ -41,16 +41,16 @@ namespace Cyvavo.TimeLimits.Administrator
             this.leftColumnPanel.SuspendLayout();
             this.SuspendLayout();
             // 
-            // personSelector1
+            // personSelector
             // 
-            this.personSelector1.Dock = System.Windows.Forms.DockStyle.Top;
-            this.personSelector1.Font = new System.Drawing.Font("Tahoma", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.personSelector1.Location = new System.Drawing.Point(0, 0);
-            this.personSelector1.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
-            this.personSelector1.Name = "personSelector1";
-            this.personSelector1.Size = new System.Drawing.Size(198, 253);
-            this.personSelector1.TabIndex = 0;
-            this.personSelector1.ListChanged += new System.EventHandler(this.PersonSelector_ListChanged);
+            this.personSelector.Dock = System.Windows.Forms.DockStyle.Top;
+            this.personSelector.Font = new System.Drawing.Font("Tahoma", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.personSelector.Location = new System.Drawing.Point(0, 0);
+            this.personSelector.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
+            this.personSelector.Name = "personSelector";
+            this.personSelector.Size = new System.Drawing.Size(198, 253);
+            this.personSelector.TabIndex = 0;
+            this.personSelector.ListChanged += new System.EventHandler(this.PersonSelector_ListChanged);
             // 
             // manageUsersLink
             // 
@@ -65,18 +65,18 @@ namespace Cyvavo.TimeLimits.Administrator
             this.manageUsersLink.Text = "Manage Windows user accounts";
             this.manageUsersLink.LinkClicked += new System.Windows.Forms.LinkLabelLinkClickedEventHandler(this.ManageUsersLink_LinkClicked);
             // 
-            // licenseSummary1
+            // licenseSummary
             // 
-            this.licenseSummary1.AutoSize = true;
-            this.licenseSummary1.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
-            this.licenseSummary1.Font = new System.Drawing.Font("Tahoma", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.licenseSummary1.Location = new System.Drawing.Point(2, 138);
-            this.licenseSummary1.Margin = new System.Windows.Forms.Padding(2, 0, 0, 8);
-            this.licenseSummary1.Name = "licenseSummary1";
-            this.licenseSummary1.Size = new System.Drawing.Size(169, 79);
-            this.licenseSummary1.TabIndex = 2;
-            this.licenseSummary1.Visible = false;
-            this.licenseSummary1.ClickInstallLicense += new System.EventHandler(this.LicenseSummary_ClickInstall);
+            this.licenseSummary.AutoSize = true;
+            this.licenseSummary.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
+            this.licenseSummary.Font = new System.Drawing.Font("Tahoma", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.licenseSummary.Location = new System.Drawing.Point(2, 138);
+            this.licenseSummary.Margin = new System.Windows.Forms.Padding(2, 0, 0, 8);
+            this.licenseSummary.Name = "licenseSummary";
+            this.licenseSummary.Size = new System.Drawing.Size(169, 79);
+            this.licenseSummary.TabIndex = 2;
+            this.licenseSummary.Visible = false;
+            this.licenseSummary.ClickInstallLicense += new System.EventHandler(this.LicenseSummary_ClickInstall);
             // 
             // webSiteLink
             // 
@@ -118,7 +118,7 @@ namespace Cyvavo.TimeLimits.Administrator
             // 
             // historyTab
             // 
-            this.historyTab.Controls.Add(this.historyChart1);
+            this.historyTab.Controls.Add(this.historyChart);
             this.historyTab.Location = new System.Drawing.Point(4, 25);
             this.historyTab.Name = "historyTab";
             this.historyTab.Padding = new System.Windows.Forms.Padding(3);
@@ -127,16 +127,16 @@ namespace Cyvavo.TimeLimits.Administrator
             this.historyTab.Text = "History Charts";
             this.historyTab.UseVisualStyleBackColor = true;
             // 
-            // historyChart1
+            // historyChart
             // 
-            this.historyChart1.BackColor = System.Drawing.Color.White;
-            this.historyChart1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.historyChart1.Font = new System.Drawing.Font("Tahoma", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.historyChart1.Location = new System.Drawing.Point(3, 3);
-            this.historyChart1.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
-            this.historyChart1.Name = "historyChart1";
-            this.historyChart1.Size = new System.Drawing.Size(554, 531);
-            this.historyChart1.TabIndex = 10;
+            this.historyChart.BackColor = System.Drawing.Color.White;
+            this.historyChart.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.historyChart.Font = new System.Drawing.Font("Tahoma", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.historyChart.Location = new System.Drawing.Point(3, 3);
+            this.historyChart.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
+            this.historyChart.Name = "historyChart";
+            this.historyChart.Size = new System.Drawing.Size(554, 531);
+            this.historyChart.TabIndex = 10;
             // 
             // timeLimitsTab
             // 
@@ -243,7 +243,7 @@ namespace Cyvavo.TimeLimits.Administrator
             this.actionButtonPanel.Controls.Add(this.manageUsersLink);
             this.actionButtonPanel.Controls.Add(this.lockComputerLink);
             this.actionButtonPanel.Controls.Add(this.helpLink);
-            this.actionButtonPanel.Controls.Add(this.licenseSummary1);
+            this.actionButtonPanel.Controls.Add(this.licenseSummary);
             this.actionButtonPanel.Dock = System.Windows.Forms.DockStyle.Fill;
             this.actionButtonPanel.FlowDirection = System.Windows.Forms.FlowDirection.BottomUp;
             this.actionButtonPanel.Location = new System.Drawing.Point(0, 253);
@@ -271,7 +271,7 @@ namespace Cyvavo.TimeLimits.Administrator
             this.leftColumnPanel.AutoSize = true;
             this.leftColumnPanel.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this.leftColumnPanel.Controls.Add(this.actionButtonPanel);
-            this.leftColumnPanel.Controls.Add(this.personSelector1);
+            this.leftColumnPanel.Controls.Add(this.personSelector);
             this.leftColumnPanel.Dock = System.Windows.Forms.DockStyle.Left;
             this.leftColumnPanel.Location = new System.Drawing.Point(7, 7);
             this.leftColumnPanel.Name = "leftColumnPanel";
@@ -304,15 +304,15 @@ namespace Cyvavo.TimeLimits.Administrator
             this.PerformLayout();
         }
 
-        private PersonSelector personSelector1;
+        private PersonSelector personSelector;
         private System.Windows.Forms.LinkLabel manageUsersLink;
-        private LicenseSummary licenseSummary1;
+        private LicenseSummary licenseSummary;
         private System.Windows.Forms.LinkLabel webSiteLink;
         private System.Windows.Forms.LinkLabel helpLink;
         private System.Windows.Forms.LinkLabel aboutSoftwareLink;
         private Cyvavo.TimeLimits.ClientCommon.CalendarReport calendarReport;
         private System.Windows.Forms.TabPage historyTab;
-        private Cyvavo.TimeLimits.ClientCommon.HistoryChart historyChart1;
+        private Cyvavo.TimeLimits.ClientCommon.HistoryChart historyChart;
         private System.Windows.Forms.TabPage timeLimitsTab;
         private System.Windows.Forms.TabControl tabControl1;
         private System.Windows.Forms.Button createTypicalLimitsButton;

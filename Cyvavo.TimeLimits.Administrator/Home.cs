@@ -38,7 +38,7 @@ namespace Cyvavo.TimeLimits.Administrator
             }
 
             base.OnPageEnter(e);
-            this.personSelector1.Focus();
+            this.personSelector.Focus();
             this.RefreshPage(Home.RefreshAccountsCacheMethod.QueryNow);
             // The handler is removed again in OnPageExited, so re-entering the page attaches it
             // only once.
@@ -70,7 +70,7 @@ namespace Cyvavo.TimeLimits.Administrator
 
             // Deprecated administrator accounts are hidden, except the one currently logged in, so
             // that account can still be selected.
-            this.personSelector1.UpdateList(new List<Account>(this.accountsCache).FindAll(delegate(Account a)
+            this.personSelector.UpdateList(new List<Account>(this.accountsCache).FindAll(delegate(Account a)
             {
                 return a.IsDeprecatedAdministrator == false  // keep if not deprecated account
                     || a.SecurityId == Browser.CurrentIdentity.SecurityId; // keep if it is the current logged in account
@@ -132,7 +132,7 @@ namespace Cyvavo.TimeLimits.Administrator
             // A result of DateTime.MaxValue means no expiry; it is capped at ExpiryMaximum so the
             // subtraction from now gives a representable TimeSpan.
             DateTime truncatedExpires = (productExpiresOn == DateTime.MaxValue) ? ProductLicense.ExpiryMaximum.StartLocal.ToUniversalTime() : productExpiresOn;
-            this.licenseSummary1.UntilProductExpires = truncatedExpires - now;
+            this.licenseSummary.UntilProductExpires = truncatedExpires - now;
         }
 
         private void PersonSelector_ListChanged(object sender, EventArgs e)
@@ -142,11 +142,11 @@ namespace Cyvavo.TimeLimits.Administrator
 
         private void ShowPersonSummary()
         {
-            Account account = this.personSelector1.SelectedAccount;
+            Account account = this.personSelector.SelectedAccount;
 
             // With no selection both views are hidden. When an account is selected the calendar is
             // then shown only if the account has limits.
-            this.calendarReport.Visible = this.historyChart1.Visible = (account != null);
+            this.calendarReport.Visible = this.historyChart.Visible = (account != null);
 
             if (account != null)
             {
@@ -154,7 +154,7 @@ namespace Cyvavo.TimeLimits.Administrator
                 // draw.
                 UsageLog report = state.History.Find(account, new UsageLog(account));
 
-                this.historyChart1.DrawChart(report, state.History.LastUpdated.Value, state.GlobalOptions.WeekStartsOn);
+                this.historyChart.DrawChart(report, state.History.LastUpdated.Value, state.GlobalOptions.WeekStartsOn);
 
                 this.calendarReport.Draw(state, account, state.History.LastUpdated.Value, 15, true);
 
@@ -303,16 +303,16 @@ namespace Cyvavo.TimeLimits.Administrator
                 // commit starts from the service's current limits and not from a possibly older
                 // snapshot.
                 ServiceState state = connection.Service.GetState();
-                LimitsCollection limitsDirectory = state.LimitsCollection;
+                LimitsCollection limitsCollection = state.LimitsCollection;
 
                 // An account with no limits yet gets the recommended set first, so overriding one
                 // day also creates limits for every other day.
-                if (limitsDirectory.ContainsKey(account) == false)
+                if (limitsCollection.ContainsKey(account) == false)
                 {
-                    limitsDirectory.Add(account, Limits.Recommended());
+                    limitsCollection.Add(account, Limits.Recommended());
                 }
 
-                Limits limits = limitsDirectory[account];
+                Limits limits = limitsCollection[account];
 
                 // The day is seeded from the limits in force on that date, so the converter always
                 // receives a non-null value to copy from.
@@ -336,7 +336,7 @@ namespace Cyvavo.TimeLimits.Administrator
                 // the page refresh runs after the connection is disposed.
                 Browser.TryPrivilegedCommit(delegate()
                 {
-                    connection.Service.SetLimits(limitsDirectory);
+                    connection.Service.SetLimits(limitsCollection);
                 });
             }
             this.RefreshPage(RefreshAccountsCacheMethod.UseCache);
@@ -365,13 +365,13 @@ namespace Cyvavo.TimeLimits.Administrator
 
         private void ChangeTypicalLimitsLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            if (this.personSelector1.SelectedAccount.SecurityId == Browser.CurrentIdentity.SecurityId)
+            if (this.personSelector.SelectedAccount.SecurityId == Browser.CurrentIdentity.SecurityId)
             {
                 this.CantChangeLimitsForSelf();
                 return;
             }
 
-            LimitsTypical editor = new LimitsTypical(this.personSelector1.SelectedAccount);
+            LimitsTypical editor = new LimitsTypical(this.personSelector.SelectedAccount);
             editor.SetFirstTimeLimits += Editor_SetFirstTimeLimits;
             base.Frame.Go(editor);
         }
@@ -383,13 +383,13 @@ namespace Cyvavo.TimeLimits.Administrator
 
         private void CreateTypicalLimitsButton_Click(object sender, EventArgs e)
         {
-            if (this.personSelector1.SelectedAccount.SecurityId == Browser.CurrentIdentity.SecurityId)
+            if (this.personSelector.SelectedAccount.SecurityId == Browser.CurrentIdentity.SecurityId)
             {
                 this.CantChangeLimitsForSelf();
                 return;
             }
 
-            LimitsTypical editor = new LimitsTypical(this.personSelector1.SelectedAccount);
+            LimitsTypical editor = new LimitsTypical(this.personSelector.SelectedAccount);
             editor.SetFirstTimeLimits += Editor_SetFirstTimeLimits;
             base.Frame.Go(editor);
         }

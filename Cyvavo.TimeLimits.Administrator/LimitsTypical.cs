@@ -59,10 +59,10 @@ namespace Cyvavo.TimeLimits.Administrator
 
         protected virtual void OnSetFirstTimeLimits(EventArgs e)
         {
-            EventHandler eh = this.SetFirstTimeLimits;
-            if (null != eh)
+            EventHandler handler = this.SetFirstTimeLimits;
+            if (null != handler)
             {
-                eh(this, e);
+                handler(this, e);
             }
         }
 
@@ -96,40 +96,40 @@ namespace Cyvavo.TimeLimits.Administrator
                     this.limits[this.account].DurationLimitIsEnforced = true;
                 }
 
-                Limits g = this.limits[this.account];
+                Limits accountLimits = this.limits[this.account];
                 this.weeklyHoursCombo.SetUsage(DurationComboBox.Usage.WeekHourLimit);
-                this.weeklyLimitPanel.Enabled = g.WeekHoursIsEnforced;
+                this.weeklyLimitPanel.Enabled = accountLimits.WeekHoursIsEnforced;
 
                 this.Title = String.Format(Properties.Resources.UsualTimeLimitsForName, this.account.FriendlyName);
 
-                this.sessionEnabled.Checked = g.SessionLimitIsEnforced;
-                this.session.Enabled = g.SessionLimitIsEnforced;
-                this.session.SessionLimit = g.SessionLimit;
+                this.sessionEnabled.Checked = accountLimits.SessionLimitIsEnforced;
+                this.session.Enabled = accountLimits.SessionLimitIsEnforced;
+                this.session.SessionLimit = accountLimits.SessionLimit;
 
-                DurationTimeOfDayLimits dtodl = new DurationTimeOfDayLimits();
-                dtodl.DurationLimits.FillWith(g.DurationLimit);
-                dtodl.WhenLimits.FillWith(g.WhenLimit);
-                this.durationEnabled.Checked = g.DurationLimitIsEnforced;
-                SetDurationEnabled(g.DurationLimitIsEnforced);
+                DurationTimeOfDayLimits durationTimeOfDayLimits = new DurationTimeOfDayLimits();
+                durationTimeOfDayLimits.DurationLimits.FillWith(accountLimits.DurationLimit);
+                durationTimeOfDayLimits.WhenLimits.FillWith(accountLimits.WhenLimit);
+                this.durationEnabled.Checked = accountLimits.DurationLimitIsEnforced;
+                SetDurationEnabled(accountLimits.DurationLimitIsEnforced);
 
                 // The simple editor is used only when both the daily duration and the time-of-day
                 // limits fit the weekday/weekend shape; any other shape opens the per-day editor
                 // so no per-day value is lost.
-                if (g.WhenLimit.IsWeekdayWeekend() && g.DurationLimit.IsWeekdayWeekend())
+                if (accountLimits.WhenLimit.IsWeekdayWeekend() && accountLimits.DurationLimit.IsWeekdayWeekend())
                 {
-                    this.durationSimple.SetLimits(dtodl);
+                    this.durationSimple.SetLimits(durationTimeOfDayLimits);
                     SetComplexityMode(false);
                 }
                 else
                 {
-                    this.durationComplex.SetLimits(dtodl);
+                    this.durationComplex.SetLimits(durationTimeOfDayLimits);
                     SetComplexityMode(true);
                 }
 
-                this.weeklyHoursEnabled.Checked = g.WeekHoursIsEnforced;
+                this.weeklyHoursEnabled.Checked = accountLimits.WeekHoursIsEnforced;
                 // The combo works in minutes while Limits stores whole hours, e.g. 20 hours shows
                 // as 1200 minutes.
-                this.weeklyHoursCombo.SelectedMinutes = g.WeekHours * 60;
+                this.weeklyHoursCombo.SelectedMinutes = accountLimits.WeekHours * 60;
 
                 this.guestComplexInstructions.Visible = account.IsGuest;
                 this.guestSimpleInstructions.Visible = account.IsGuest;
@@ -154,15 +154,15 @@ namespace Cyvavo.TimeLimits.Administrator
         /// </summary>
         private void ShowSimple_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            DurationTimeOfDayLimits dtodl = this.durationComplex.GetLimits();
-            this.durationSimple.SetLimits(dtodl);
+            DurationTimeOfDayLimits durationTimeOfDayLimits = this.durationComplex.GetLimits();
+            this.durationSimple.SetLimits(durationTimeOfDayLimits);
             SetComplexityMode(false);
         }
 
         private void ShowComplex_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            DurationTimeOfDayLimits dtodl = this.durationSimple.GetLimits();
-            this.durationComplex.SetLimits(dtodl);
+            DurationTimeOfDayLimits durationTimeOfDayLimits = this.durationSimple.GetLimits();
+            this.durationComplex.SetLimits(durationTimeOfDayLimits);
             SetComplexityMode(true);
         }
 
@@ -197,24 +197,24 @@ namespace Cyvavo.TimeLimits.Administrator
         /// </summary>
         private void Ok_Click(object sender, EventArgs e)
         {
-            Limits l = this.limits[this.account];
-            l.DurationLimitIsEnforced = this.durationEnabled.Checked;
+            Limits accountLimits = this.limits[this.account];
+            accountLimits.DurationLimitIsEnforced = this.durationEnabled.Checked;
             // The time-of-day limit has no checkbox of its own; it follows the daily limit
             // checkbox.
-            l.WhenLimitIsEnforced = this.durationEnabled.Checked;
+            accountLimits.WhenLimitIsEnforced = this.durationEnabled.Checked;
 
             // Only the visible editor holds the current values, because switching modes copies
             // values into the editor being shown.
-            DurationTimeOfDayLimits dtodl = this.simplePanel.Visible ? this.durationSimple.GetLimits() : this.durationComplex.GetLimits();
-            l.DurationLimit.FillWith(dtodl.DurationLimits);
-            l.WhenLimit.FillWith(dtodl.WhenLimits);
+            DurationTimeOfDayLimits durationTimeOfDayLimits = this.simplePanel.Visible ? this.durationSimple.GetLimits() : this.durationComplex.GetLimits();
+            accountLimits.DurationLimit.FillWith(durationTimeOfDayLimits.DurationLimits);
+            accountLimits.WhenLimit.FillWith(durationTimeOfDayLimits.WhenLimits);
 
-            l.SessionLimitIsEnforced = this.sessionEnabled.Checked;
-            l.SessionLimit = this.session.SessionLimit;
+            accountLimits.SessionLimitIsEnforced = this.sessionEnabled.Checked;
+            accountLimits.SessionLimit = this.session.SessionLimit;
 
-            l.WeekHoursIsEnforced = this.weeklyHoursEnabled.Checked;
+            accountLimits.WeekHoursIsEnforced = this.weeklyHoursEnabled.Checked;
             // Integer division drops any part hour, e.g. 150 minutes is saved as 2 hours.
-            l.WeekHours = this.weeklyHoursCombo.SelectedMinutes / 60;
+            accountLimits.WeekHours = this.weeklyHoursCombo.SelectedMinutes / 60;
 
             bool isCommitted = false;
 
@@ -236,7 +236,7 @@ namespace Cyvavo.TimeLimits.Administrator
                 {
                     // The first-time event is raised only if at least one limit is enforced, so
                     // saving a new account with every limit off does not count as setting limits.
-                    if (l.DurationLimitIsEnforced || l.SessionLimitIsEnforced || l.WhenLimitIsEnforced || l.WeekHoursIsEnforced)
+                    if (accountLimits.DurationLimitIsEnforced || accountLimits.SessionLimitIsEnforced || accountLimits.WhenLimitIsEnforced || accountLimits.WeekHoursIsEnforced)
                     {
                         this.OnSetFirstTimeLimits(EventArgs.Empty);
                     }

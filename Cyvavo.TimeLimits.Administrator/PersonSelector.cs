@@ -29,47 +29,47 @@ namespace Cyvavo.TimeLimits.Administrator
 
             List<Account> oldAccounts = new List<Account>();
 
-            foreach (object o in listBox.Items)
+            foreach (object item in listBox.Items)
             {
-                oldAccounts.Add(o as Account);
+                oldAccounts.Add(item as Account);
             }
 
             // The same accounts in any order return early, leaving the items and the selection
             // untouched.
             if (newAccounts.Count == oldAccounts.Count &&
-                newAccounts.TrueForAll(delegate(Account a) { return oldAccounts.Contains(a); }) &&
-                oldAccounts.TrueForAll(delegate(Account a) { return newAccounts.Contains(a); }))
+                newAccounts.TrueForAll(delegate(Account account) { return oldAccounts.Contains(account); }) &&
+                oldAccounts.TrueForAll(delegate(Account account) { return newAccounts.Contains(account); }))
             {
                 return;
             }
 
-            // No ListChanged is raised while rebuilding, even when the selection ends up on a
+            // No ListChanged is raised while rebuilding, even when the selection ends up on account
             // different account.
             suspendEvent = true;
             Account selected = listBox.SelectedItem as Account;
             listBox.Items.Clear();
-            foreach (Account a in newAccounts)
+            foreach (Account account in newAccounts)
             {
-                listBox.Items.Add(a);
+                listBox.Items.Add(account);
                 // Matched by SecurityId, since the new list may hold different Account objects for
                 // the same person.
-                if ((selected != null) && (a.SecurityId == selected.SecurityId))
+                if ((selected != null) && (account.SecurityId == selected.SecurityId))
                 {
-                    listBox.SelectedItem = a;
+                    listBox.SelectedItem = account;
                 }
             }
             // An empty list leaves no selection, and SelectedAccount is then null.
             if (listBox.SelectedItem == null)
             {
                 Account defaultSelected = null;
-                foreach (object o in listBox.Items)
+                foreach (object item in listBox.Items)
                 {
-                    Account a = o as Account;
+                    Account account = item as Account;
                     // The highest rating wins, and strict > keeps the first of equal ratings.
                     // Items are walked in sorted order, so ties go to the first name.
-                    if ((defaultSelected == null) || (defaultSelectPreference(a) > defaultSelectPreference(defaultSelected)))
+                    if ((defaultSelected == null) || (defaultSelectPreference(account) > defaultSelectPreference(defaultSelected)))
                     {
-                        defaultSelected = a;
+                        defaultSelected = account;
                     }
                 }
                 listBox.SelectedItem = defaultSelected;

@@ -475,7 +475,7 @@ namespace Cyvavo.TimeLimits.Administrator
 
             // Figure out where to put the grid rectangle
             {
-                DateTime testTime = DateTime.Today + TimeSpan.Zero;
+                DateTime testTime = DateTime.Today;
                 string textTest = testTime.ToString(hourPattern);
                 SizeF textMeasure = e.Graphics.MeasureString(textTest, this.Font);
 

@@ -100,16 +100,16 @@ namespace Cyvavo.TimeLimits.Administrator
 			using (Graphics graphics = this.CreateGraphics())
 			{
 				// we test 23:59 because it's the longest-constructed time
-				float minutes121x = graphics.MeasureString(TimeOfDayToText(TimeSpan.FromMinutes(23 * 60 + 59)), this.Font).Width;
-				float minutes720x = graphics.MeasureString(TimeOfDayToText(TimeSpan.FromMinutes(12 * 60)), this.Font).Width;
-				float minutes0x = graphics.MeasureString(TimeOfDayToText(TimeSpan.FromMinutes(0)), this.Font).Width;
+				float latestWidth = graphics.MeasureString(TimeOfDayToText(TimeSpan.FromMinutes(23 * 60 + 59)), this.Font).Width;
+				float noonWidth = graphics.MeasureString(TimeOfDayToText(TimeSpan.FromMinutes(12 * 60)), this.Font).Width;
+				float midnightWidth = graphics.MeasureString(TimeOfDayToText(TimeSpan.FromMinutes(0)), this.Font).Width;
 
-				float inputMaxx = Math.Max(minutes121x, Math.Max(minutes720x, minutes0x));
+				float widestWidth = Math.Max(latestWidth, Math.Max(noonWidth, midnightWidth));
 
 				const float HTML_BULLSHIT_FACTOR = 1.7f;
 
 				// For example, text measuring 50 pixels gives a width of 85.
-				int width = (int)(inputMaxx * HTML_BULLSHIT_FACTOR);
+				int width = (int)(widestWidth * HTML_BULLSHIT_FACTOR);
 
 				// Setting Size raises OnSizeChanged again; this check stops the loop once the
 				// width matches.
