@@ -63,7 +63,7 @@ namespace Cyvavo.TimeLimits.Administrator
             clickedContinue = true;
             if (acceptRadio.Checked && reviewedUsers)
             {
-                bool ok = false;
+                bool isCommitted = false;
                 using (IServiceConnection connection = new ServiceConnection())
                 {
                     Common.ParentOptions options;
@@ -76,14 +76,14 @@ namespace Cyvavo.TimeLimits.Administrator
                     options.MessagesRead |= Common.ParentMessage.Eula1;
                     // The delegate uses the connection, so it must run before the using block
                     // disposes it.
-                    ok = Browser.TryPrivilegedCommit(delegate
+                    isCommitted = Browser.TryPrivilegedCommit(delegate
                     {
                         connection.Service.SetParentOptions(options);
                     });
                 }
                 // The page only moves on when the privileged commit succeeds. Otherwise it stays
                 // put.
-                if (ok)
+                if (isCommitted)
                 {
                     Frame.Go(new RegisterEmailAddress());
                 }
