@@ -43,7 +43,7 @@ namespace Cyvavo.TimeLimits.Administrator
                 return;
             }
 
-            // No ListChanged is raised while rebuilding, even when the selection ends up on account
+            // No ListChanged is raised while rebuilding, even when the selection ends up on a
             // different account.
             suspendEvent = true;
             Account selected = listBox.SelectedItem as Account;
